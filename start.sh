@@ -7,8 +7,6 @@ cd "$(dirname "$0")"
 BIN=src/bin/Debug/net48
 
 saida=$(dotnet build src/MobileEnc.csproj -nologo -v q 2>&1) || { echo "$saida"; exit 1; }
-# The handheld OS's CoreDll.dll (GlobalMemoryStatus); Mono looks for libCoreDll.dll.so beside the exe.
-gcc -shared -fPIC -O2 -o "$BIN/libCoreDll.dll.so" stubs/CoreDll/coredll.c
 
 cria_bd() {
     if [ ! -f "$BIN/$1" ]; then
