@@ -63,14 +63,17 @@ namespace MobileEnc
 
         #region Ligações
 
+        // The two local databases live beside the program.
+        private static readonly string pasta = Path.GetDirectoryName(typeof(MainMod).Assembly.Location);
+
         public static string ConnStrDB()
         {
-            return "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MobileEnc.sdf");
+            return "Data Source=" + Path.Combine(pasta, "MobileEnc.sdf");
         }
 
         public static string ConnStrDBConfig()
         {
-            return "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config.sdf");
+            return "Data Source=" + Path.Combine(pasta, "Config.sdf");
         }
 
         public static string ConnStrDBSQL()

@@ -1,0 +1,127 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MobileEnc.Tests
+{
+    /// <summary>
+    /// What the tests share: fresh local databases from src/Dados beside the program, rows typed in,
+    /// a hand for the program's modal dialogs and a way to press the forms' own buttons and menus.
+    /// </summary>
+    static class Ambiente
+    {
+        static readonly string Pasta = Path.GetDirectoryName(typeof(MainMod).Assembly.Location);
+
+        /// <summary>Recreates both local databases from the shipped scripts and reads the settings.</summary>
+        public static void NovaBase(string configExtra = null)
+        {
+            Cria("MobileEnc.sdf", "Dados.sql", null);
+            Cria("Config.sdf", "Config.sql", configExtra);
+            MainMod.LerConfiguracao();
+        }
+
+        static void Cria(string ficheiro, string script, string extra)
+        {
+            string caminho = Path.Combine(Pasta, ficheiro);
+            if (File.Exists(caminho)) File.Delete(caminho);
+            string sql = File.ReadAllText(Path.Combine(Pasta, "Dados", script));
+            if (extra != null) sql += ";" + extra;
+            using (SqlCeConnection conn = new SqlCeConnection("Data Source=" + caminho))
+            {
+                conn.Open();
+                new SqlCeCommand(sql, conn).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Runs SQL on the data database; each argument is @p0, @p1, …</summary>
+        public static object Dados(string sql, params object[] valores)
+        {
+            return Executa(MainMod.ConnStrDB(), sql, valores);
+        }
+
+        public static object Config(string sql, params object[] valores)
+        {
+            return Executa(MainMod.ConnStrDBConfig(), sql, valores);
+        }
+
+        static object Executa(string connstr, string sql, object[] valores)
+        {
+            using (SqlCeConnection conn = new SqlCeConnection(connstr))
+            using (SqlCeCommand cmd = new SqlCeCommand(sql, conn))
+            {
+                conn.Open();
+                for (int i = 0; i < valores.Length; i++) cmd.Parameters.AddWithValue("@p" + i, valores[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        public static DataTable Tabela(string sql, params object[] valores)
+        {
+            using (SqlCeConnection conn = new SqlCeConnection(MainMod.ConnStrDB()))
+            using (SqlCeCommand cmd = new SqlCeCommand(sql, conn))
+            {
+                conn.Open();
+                for (int i = 0; i < valores.Length; i++) cmd.Parameters.AddWithValue("@p" + i, valores[i]);
+                DataTable dt = new DataTable();
+                new SqlCeDataAdapter(cmd).Fill(dt);
+                return dt;
+            }
+        }
+
+        /// <summary>A client and two products to order.</summary>
+        public static void ClienteEProdutos()
+        {
+            Dados("insert into clientes (codigo,descricao,contribuinte,morada,localidade,codigopostal,precario,desconto1,desconto2,desconto3,situacao) values ('C1','Cliente Um','123456789','Rua A','Lisboa','1000-001','2',10,0,0,'1')");
+            Dados("insert into clientes (codigo,descricao,contribuinte,morada,localidade,codigopostal,precario,desconto1,desconto2,desconto3,situacao) values ('C2','Cliente Bloqueado','987654321','Rua B','Porto','4000-001','1',0,0,0,'0')");
+            Dados("insert into produtos (codigo,descricao,situacao,unidade,grupo,familia,subfamilia,ivaincluido,taxaiva,precovenda1,precovenda2,precovenda3,precovenda4,precovenda5,precovenda6,precovenda7,desconto1,desconto2,desconto3,lote,existencia,valorimposto,paracriar) values ('P1','Parafuso','1','UN','Ferragens','Fixacao','Parafusos','N',23,1.5,2,0,0,0,0,0,5,0,0,'0',100,0,0)");
+            Dados("insert into produtos (codigo,descricao,situacao,unidade,grupo,familia,subfamilia,ivaincluido,taxaiva,precovenda1,precovenda2,precovenda3,precovenda4,precovenda5,precovenda6,precovenda7,desconto1,desconto2,desconto3,lote,existencia,valorimposto,paracriar) values ('P2','Martelo','1','UN','Ferramentas','Manuais','Martelos','N',23,10,12,0,0,0,0,0,0,0,0,'0',5,0,0)");
+        }
+
+        /// <summary>Calls a form's own private handler or method by name.</summary>
+        public static object Chama(object alvo, string metodo, params object[] args)
+        {
+            MethodInfo m = alvo.GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            return m.Invoke(alvo, args);
+        }
+
+        public static T Campo<T>(object alvo, string nome)
+        {
+            return (T)alvo.GetType().GetField(nome, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(alvo);
+        }
+
+        /// <summary>Clicks a menu item of the form by its field name.</summary>
+        public static void Menu(Form f, string nome)
+        {
+            Campo<MenuItem>(f, nome).PerformClick();
+        }
+
+        /// <summary>
+        /// When a form of type T opens (a modal dialog), hands it to <paramref name="accao"/> on the UI thread.
+        /// </summary>
+        public static void QuandoAbrir<T>(Action<T> accao) where T : Form
+        {
+            Timer t = new Timer();
+            t.Interval = 50;
+            t.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f is T && f.Visible)
+                    {
+                        t.Stop();
+                        t.Dispose();
+                        accao((T)f);
+                        return;
+                    }
+                }
+            };
+            t.Start();
+        }
+    }
+}
