@@ -83,6 +83,55 @@ namespace MobileEnc.Tests
             Dados("insert into produtos (codigo,descricao,situacao,unidade,grupo,familia,subfamilia,ivaincluido,taxaiva,precovenda1,precovenda2,precovenda3,precovenda4,precovenda5,precovenda6,precovenda7,desconto1,desconto2,desconto3,lote,existencia,valorimposto,paracriar) values ('P2','Martelo','1','UN','Ferramentas','Manuais','Martelos','N',23,10,12,0,0,0,0,0,0,0,0,'0',5,0,0)");
         }
 
+        /// <summary>
+        /// Starts the printer stand-in (stubs/printer: a socat pty pair) and points the setting printer_comport at its
+        /// near end; <see cref="Impressora.Lido"/> gives what reached the far end.
+        /// </summary>
+        public static Impressora NovaImpressora()
+        {
+            return new Impressora();
+        }
+
+        public sealed class Impressora : IDisposable
+        {
+            readonly string pasta = Path.Combine(Path.GetTempPath(), "mobileenc-teste-" + Guid.NewGuid().ToString("N"));
+            readonly System.Diagnostics.Process socat;
+
+            public Impressora()
+            {
+                Directory.CreateDirectory(pasta);
+                string perto = Path.Combine(pasta, "impressora");
+                var psi = new System.Diagnostics.ProcessStartInfo("socat",
+                    "pty,raw,echo=0,link=" + perto + " \"SYSTEM:cat > " + Path.Combine(pasta, "saida") + ",pty,raw,echo=0\"");
+                psi.UseShellExecute = false;
+                psi.EnvironmentVariables.Remove("LD_PRELOAD");
+                socat = System.Diagnostics.Process.Start(psi);
+                for (int i = 0; i < 100 && !File.Exists(perto); i++) System.Threading.Thread.Sleep(50);
+                Config("update Configura set printer_comport=@p0, printer_espera=0", perto);
+                MainMod.LerConfiguracao();
+            }
+
+            /// <summary>The text that reached the printer, after waiting for it to settle.</summary>
+            public string Lido()
+            {
+                string f = Path.Combine(pasta, "saida"), antes = null, agora = "";
+                while (antes != agora)
+                {
+                    antes = agora;
+                    System.Threading.Thread.Sleep(300);
+                    agora = File.Exists(f) ? File.ReadAllText(f, System.Text.Encoding.Default) : "";
+                }
+                return agora;
+            }
+
+            public void Dispose()
+            {
+                if (!socat.HasExited) socat.Kill();
+                socat.WaitForExit();
+                Directory.Delete(pasta, true);
+            }
+        }
+
         /// <summary>Calls a form's own private handler or method by name.</summary>
         public static object Chama(object alvo, string metodo, params object[] args)
         {
