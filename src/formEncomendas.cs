@@ -626,8 +626,8 @@ namespace MobileEnc
 			Cursor.Current = Cursors.WaitCursor;
             // Editing is finished first so a pending cell edit fires AfterEdit and is written
             // before zero-quantity rows are deleted.
-            gridProdutos.FinishEditing(true);
-			gridEncomenda.FinishEditing(true);
+            gridProdutos.FinishEditing(false);
+			gridEncomenda.FinishEditing(false);
 			
 			SqlCeCommand cmd = new SqlCeCommand();
 			cmd.Connection = conn;
@@ -2292,7 +2292,7 @@ namespace MobileEnc
 			{
 				lastprodutoclicked =  m_gridProdutos.GetValorColuna("codigo",-1).ToString();
 				lastprodutodescricaoclicked = m_gridProdutos.GetValorColuna("descricao",-1).ToString();
-				lastprodutoquantclicked = Convert.ToDouble(m_gridEncomenda.GetValorColuna("quantidade",-1));
+				lastprodutoquantclicked = Convert.ToDouble(m_gridProdutos.GetValorColuna("quantidade",-1));
 			}
 			catch{}
 		}
