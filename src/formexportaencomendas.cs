@@ -1361,8 +1361,7 @@ namespace MobileEnc
             {
                 //Criar o nome do ficheiro
                 string strNomeFicheiro;
-                // No pause before building the name here. Visits sent in quick succession can
-                // share the same timestamp part.
+                System.Threading.Thread.Sleep(1000);
                 strNomeFicheiro = CriaNumeroFicheiroECN();
 
                 bool gravar = false;
@@ -1776,6 +1775,7 @@ namespace MobileEnc
 			this.Text = "Enviar Encomendas";
 			this.Load += new System.EventHandler(this.formExportaEncomendas_Load);
 			this.Activated += new System.EventHandler(this.formExportaEncomendas_Activated);
+			this.Shown += new System.EventHandler(this.formExportaEncomendas_Activated);
 			this.panel1.ResumeLayout(false);
 			this.ResumeLayout(false);
 
