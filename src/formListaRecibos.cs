@@ -119,6 +119,7 @@ namespace MobileEnc
             m_gridLista.CriaColuna("Data", "Data", "L", 60, typeof(System.DateTime), "dd-MM-yyyy", false, true, false, "", false);
             m_gridLista.CriaColuna("Cliente", "Cliente", "L", 140, typeof(string), "", false, true, false, "", false);
             m_gridLista.CriaColuna("Valor", "Valor", "R", 50, typeof(double), MainMod.Config_Format_DecimaisGeral, false, true, false, "", false);
+            m_gridLista.ReadColsWidths(MainMod.ConnStrDBConfig(), "gridListaRecibos");
             
             gridListaRecibos.AllowSorting = C1.Win.C1FlexGrid.AllowSortingEnum.None;
 
