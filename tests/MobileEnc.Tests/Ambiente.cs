@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlServerCe;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,7 +16,8 @@ namespace MobileEnc.Tests
 {
     /// <summary>
     /// What the tests share: fresh local databases from src/Dados beside the program, rows typed in,
-    /// a hand for the program's modal dialogs and a way to press the forms' own buttons and menus.
+    /// a hand for the program's modal dialogs and message boxes, a way to press the forms' own buttons and menus
+    /// and to tap and type in their grids.
     /// </summary>
     static class Ambiente
     {
@@ -171,6 +176,125 @@ namespace MobileEnc.Tests
                 }
             };
             t.Start();
+        }
+
+        /// <summary>
+        /// While it lives, answers the program's message boxes (Mono's MessageBox is an internal form) in turn with the
+        /// answers given, then Yes to a Yes/No box and OK to any other, and keeps their texts.
+        /// </summary>
+        public sealed class Caixas : IDisposable
+        {
+            public readonly List<string> Textos = new List<string>();
+            readonly Queue<DialogResult> respostas;
+            readonly HashSet<Form> vistas = new HashSet<Form>();
+            readonly Timer t = new Timer();
+
+            public Caixas(params DialogResult[] respostas)
+            {
+                this.respostas = new Queue<DialogResult>(respostas);
+                t.Interval = 50;
+                t.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (f.GetType().Name != "MessageBoxForm" || !f.Visible || !vistas.Add(f)) continue;
+                        Textos.Add(Campo<string>(f, "msgbox_text"));
+                        f.DialogResult = this.respostas.Count > 0 ? this.respostas.Dequeue()
+                            : Campo<MessageBoxButtons>(f, "msgbox_buttons") == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
+                    }
+                };
+                t.Start();
+            }
+
+            public void Dispose()
+            {
+                t.Dispose();
+            }
+        }
+
+        public static C1FlexGrid Grelha(Form f, string nome)
+        {
+            return Campo<C1FlexGrid>(f, nome);
+        }
+
+        /// <summary>The value in the row and the column of that name.</summary>
+        public static object Celula(C1FlexGrid grid, int linha, string coluna)
+        {
+            return grid[linha, grid.Cols[coluna].Index];
+        }
+
+        /// <summary>A point inside the cell of the row and named column, as the grid shows it now.</summary>
+        public static Point Ponto(C1FlexGrid grid, int linha, string coluna)
+        {
+            int col = grid.Cols[coluna].Index;
+            for (int y = 0; y < grid.Height; y += 2)
+                for (int x = 0; x < grid.Width; x += 2)
+                {
+                    HitTestInfo h = grid.HitTest(x, y);
+                    if (h.Type == HitTestTypeEnum.Cell && h.Row == linha && h.Column == col) return new Point(x, y);
+                }
+            throw new InvalidOperationException("cell not shown: " + linha + "," + coluna);
+        }
+
+        /// <summary>Taps a cell: the grid's own mouse-down (left button) at a point inside it.</summary>
+        public static void Toca(C1FlexGrid grid, int linha, string coluna)
+        {
+            Point p = Ponto(grid, linha, coluna);
+            Chama(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+        }
+
+        /// <summary>Types into the grid's open cell editor.</summary>
+        public static void Escreve(C1FlexGrid grid, string texto)
+        {
+            grid.Controls.OfType<TextBox>().Single(t => t.Visible).Text = texto;
+        }
+
+        /// <summary>The order screen shown as formMenu opens it, with the client picked when one is given.</summary>
+        public static formEncomendas AbreEncomendas(string cliente = null)
+        {
+            formEncomendas f = new formEncomendas();
+            f.Show();
+            if (cliente != null) EscolheCliente(f, cliente);
+            return f;
+        }
+
+        /// <summary>Picks the client through the order screen's Cliente button and the picker it opens.</summary>
+        public static void EscolheCliente(formEncomendas f, string codigo)
+        {
+            QuandoAbrir<formPesquisaClientes>(p => EscolheCliente(p, codigo));
+            Chama(f, "butCliente_Click", null, EventArgs.Empty);
+        }
+
+        /// <summary>Picks the client in formPesquisaClientes by typing its code and pressing OK.</summary>
+        public static void EscolheCliente(formPesquisaClientes p, string codigo)
+        {
+            Campo<TextBox>(p, "txtPesquisa").Text = codigo;
+            Chama(p, "menuOK_Click", null, EventArgs.Empty);
+        }
+
+        /// <summary>Searches the order screen's products for the text typed.</summary>
+        public static void Pesquisa(formEncomendas f, string texto)
+        {
+            Campo<TextBox>(f, "txtPesq").Text = texto;
+            Chama(f, "butPesquisa_Click", null, EventArgs.Empty);
+        }
+
+        public static void Separador(Form f, int indice)
+        {
+            Campo<TabControl>(f, "tabControl1").SelectedIndex = indice;
+        }
+
+        /// <summary>Closes the form by its Fechar menu, then disposes it.</summary>
+        public static void Fecha(Form f)
+        {
+            Menu(f, "menuFechar");
+            f.Dispose();
+        }
+
+        /// <summary>Today plus the days given, as yyyy-MM-dd.</summary>
+        public static string Dia(int dias)
+        {
+            return DateTime.Now.AddDays(dias).ToString("yyyy-MM-dd");
         }
     }
 }

@@ -16,13 +16,13 @@ namespace MobileEnc.Tests
             int largura = 0;
             Recibo.Quando<formListaRecibos>(l =>
             {
-                Ambiente.Campo<C1FlexGrid>(l, "gridListaRecibos").Cols["Cliente"].Width = 97;
+                Ambiente.Grelha(l, "gridListaRecibos").Cols["Cliente"].Width = 97;
                 Ambiente.Menu(l, "menuFechar");
             });
             Recibo.Abre("butListaRecibos");
             Recibo.Quando<formListaRecibos>(l =>
             {
-                largura = Ambiente.Campo<C1FlexGrid>(l, "gridListaRecibos").Cols["Cliente"].Width;
+                largura = Ambiente.Grelha(l, "gridListaRecibos").Cols["Cliente"].Width;
                 Ambiente.Menu(l, "menuFechar");
             });
             Recibo.Abre("butListaRecibos");
@@ -43,15 +43,15 @@ namespace MobileEnc.Tests
             string total = null;
             Recibo.Recibos("C1", f =>
             {
-                Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                Ambiente.Separador(f, 1);
                 Recibo.Quando<formRecibosIns>(r =>
                 {
-                    C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(r, "gridDocumentos");
+                    C1FlexGrid g = Ambiente.Grelha(r, "gridDocumentos");
                     Ambiente.Campo<esel>(r, "eselSerie").m_ctrl.SelectedIndex = 1;
-                    Recibo.Toca(g, 1, "C");
-                    Recibo.Toca(g, 3, "C");
-                    Recibo.Toca(g, 2, "C");
-                    Recibo.Toca(g, 2, "C");
+                    Ambiente.Toca(g, 1, "C");
+                    Ambiente.Toca(g, 3, "C");
+                    Ambiente.Toca(g, 2, "C");
+                    Ambiente.Toca(g, 2, "C");
                     total = Ambiente.Campo<Label>(r, "labelTotal").Text;
                     Ambiente.Menu(r, "menuGravar");
                 });

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using Xunit;
@@ -17,29 +16,10 @@ namespace MobileEnc.Tests
     {
         #region Ajudas
 
-        /// <summary>Opens the order screen and picks the client through its own button and picker.</summary>
-        static formEncomendas AbreComCliente(string cliente)
-        {
-            formEncomendas f = new formEncomendas();
-            f.Show();
-            Ambiente.QuandoAbrir<formPesquisaClientes>(p =>
-            {
-                Ambiente.Campo<TextBox>(p, "txtPesquisa").Text = cliente;
-                Ambiente.Chama(p, "menuOK_Click", null, EventArgs.Empty);
-            });
-            Ambiente.Chama(f, "butCliente_Click", null, EventArgs.Empty);
-            return f;
-        }
-
         /// <summary>Adds (or sets) an order line as the + button and the typed quantity do.</summary>
         static void Linha(formEncomendas f, string produto, double quantidade)
         {
             Ambiente.Chama(f, "ActualizaEncomenda", Ambiente.Campo<Label>(f, "lblCodigoCliente").Text, produto, quantidade);
-        }
-
-        static void Separador(formEncomendas f, int indice)
-        {
-            Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = indice;
         }
 
         /// <summary>Makes the order line of the product the current row of the order grid.</summary>
@@ -47,45 +27,6 @@ namespace MobileEnc.Tests
         {
             Browse b = Ambiente.Campo<Browse>(f, "m_gridEncomenda");
             b.SeleccionaItem(b.Procura(produto, "produto"));
-        }
-
-        static void Fecha(formEncomendas f)
-        {
-            Ambiente.Menu(f, "menuFechar");
-        }
-
-        /// <summary>
-        /// Answers the message boxes the code shows, in order (Mono's MessageBox is an internal form), and
-        /// keeps their texts; with no answer left a box is closed with OK.
-        /// </summary>
-        sealed class Caixas : IDisposable
-        {
-            public readonly List<string> Textos = new List<string>();
-            readonly Queue<DialogResult> respostas;
-            readonly HashSet<Form> vistas = new HashSet<Form>();
-            readonly Timer t = new Timer();
-
-            public Caixas(params DialogResult[] respostas)
-            {
-                this.respostas = new Queue<DialogResult>(respostas);
-                t.Interval = 50;
-                t.Tick += delegate
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        if (f.GetType().Name != "MessageBoxForm" || !f.Visible || vistas.Contains(f)) continue;
-                        vistas.Add(f);
-                        Textos.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-                        f.DialogResult = this.respostas.Count > 0 ? this.respostas.Dequeue() : DialogResult.OK;
-                    }
-                };
-                t.Start();
-            }
-
-            public void Dispose()
-            {
-                t.Dispose();
-            }
         }
 
         static string Valor(string sql, params object[] valores)
@@ -102,23 +43,18 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 2);
             Linha(f, "P2", 1);
-            Separador(f, 1);
+            Ambiente.Separador(f, 1);
             Selecciona(f, "P2");
             Entrega(f, 1, "radio1Item");
-            Assert.Equal(new[] { "P1:", "P2:" + Dia(1) }, Entregas());
+            Assert.Equal(new[] { "P1:", "P2:" + Ambiente.Dia(1) }, Entregas());
             Entrega(f, 3, "radioSemData");
-            Assert.Equal(new[] { "P1:" + Dia(3), "P2:" + Dia(1) }, Entregas());
+            Assert.Equal(new[] { "P1:" + Ambiente.Dia(3), "P2:" + Ambiente.Dia(1) }, Entregas());
             Entrega(f, 5, "radioTodos");
-            Assert.Equal(new[] { "P1:" + Dia(5), "P2:" + Dia(5) }, Entregas());
-            Fecha(f);
-        }
-
-        static string Dia(int dias)
-        {
-            return DateTime.Today.AddDays(dias).ToString("yyyy-MM-dd");
+            Assert.Equal(new[] { "P1:" + Ambiente.Dia(5), "P2:" + Ambiente.Dia(5) }, Entregas());
+            Ambiente.Fecha(f);
         }
 
         /// <summary>"Data de Entrega": picks the day in the calendar, the option, and saves.</summary>
@@ -144,12 +80,12 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 2);
-            Separador(f, 1);
+            Ambiente.Separador(f, 1);
             Selecciona(f, "P1");
             bool aberta = false;
-            using (Caixas c = new Caixas())
+            using (Ambiente.Caixas c = new Ambiente.Caixas())
             {
                 Ambiente.QuandoAbrir<formEncomendasEntrega>(s =>
                 {
@@ -163,7 +99,7 @@ namespace MobileEnc.Tests
             }
             Assert.True(aberta);
             Assert.Null(Valor("select dataentrega from movimentos"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 8: the general note goes on every line, a stock text picked for one line on that line; stock texts are added and deleted.</summary>
@@ -173,10 +109,10 @@ namespace MobileEnc.Tests
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into observacoes (tipo,obs) values ('L','Fragil'),('L','Urgente')");
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 2);
             Linha(f, "P2", 1);
-            Separador(f, 1);
+            Ambiente.Separador(f, 1);
             Ambiente.QuandoAbrir<formObservacoes>(o =>
             {
                 Ambiente.Campo<TextBox>(o, "txtObservacao").Text = "Entregar de manha";
@@ -190,10 +126,10 @@ namespace MobileEnc.Tests
             Selecciona(f, "P1");
             Ambiente.QuandoAbrir<formObservacoes>(o =>
             {
-                C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(o, "gridObs");
+                C1FlexGrid g = Ambiente.Grelha(o, "gridObs");
                 g.Row = 2;
                 Ambiente.Chama(o, "gridObs_Click", null, EventArgs.Empty);
-                using (new Caixas(DialogResult.Yes))
+                using (new Ambiente.Caixas(DialogResult.Yes))
                 {
                     g.Row = 1;
                     Ambiente.Chama(o, "menuEliminar_Click", null, EventArgs.Empty);
@@ -204,7 +140,7 @@ namespace MobileEnc.Tests
             Assert.Equal("Urgente", Valor("select obs from movimentos where produto='P1'"));
             Assert.Null(Valor("select obs from movimentos where produto='P2'"));
             Assert.Null(Valor("select obs from observacoes where obs='Fragil'"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 8 refusals: a line already sent, and any line of a blocked client.</summary>
@@ -214,26 +150,21 @@ namespace MobileEnc.Tests
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into movimentos (enviadoecn,proveniencia,cliente,produto,data,hora,quantidade,preco,desconto1,desconto2,desconto3) values ('S','E','C1','P2','2026-01-10','10:00:00',4,12,0,0,0),('N','E','C2','P1','2026-01-10','10:00:00',1,2,0,0,0)");
-            formEncomendas f = AbreComCliente("C1");
-            Separador(f, 1);
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
+            Ambiente.Separador(f, 1);
             Ambiente.Menu(f, "menuVerEnviadasECN");
             Selecciona(f, "P2");
-            using (Caixas c = new Caixas())
+            using (Ambiente.Caixas c = new Ambiente.Caixas())
             {
                 Ambiente.Menu(f, "menuObsLinha");
-                Ambiente.QuandoAbrir<formPesquisaClientes>(p =>
-                {
-                    Ambiente.Campo<TextBox>(p, "txtPesquisa").Text = "C2";
-                    Ambiente.Chama(p, "menuOK_Click", null, EventArgs.Empty);
-                });
-                Ambiente.Chama(f, "butCliente_Click", null, EventArgs.Empty);
+                Ambiente.EscolheCliente(f, "C2");
                 Selecciona(f, "P1");
                 Ambiente.Menu(f, "menuObsLinha");
                 Assert.Equal(new[] { "Não pode alterar registos já enviados", "Cliente Inactivo!\nNão pode efectuar encomendas." }, c.Textos);
             }
             Assert.Equal(2, Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex);
             Assert.Equal("0", Valor("select count(*) from movimentos where obs is not null"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 9: goods net of the client's discount, the discounts, VAT on top and the total.</summary>
@@ -242,12 +173,12 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 3);
             Linha(f, "P2", 1);
-            Separador(f, 1);
+            Ambiente.Separador(f, 1);
             Assert.Equal(new[] { 16.2, 1.8, 3.73, 19.93 }, Totais(f));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>
@@ -262,16 +193,15 @@ namespace MobileEnc.Tests
             Ambiente.Dados("insert into produtos (codigo,descricao,situacao,ivaincluido,taxaiva,valorimposto) values ('P3','Vinho','1','S',23,0.5),('P4','Pao','1','N',6,1)");
             Ambiente.Dados("insert into movimentos (enviadoecn,proveniencia,cliente,produto,data,hora,quantidade,preco,desconto1,desconto2,desconto3) values " +
                 "('N','E','C1','P3','2026-12-14','10:00:00',2,12.3,10,0,0),('N','E','C1','P4','2026-12-14','10:00:00',1,10,0,50,0),('S','E','C1','P4','2026-12-01','10:00:00',100,10,0,0,0)");
-            formEncomendas f = AbreComCliente("C1");
-            Separador(f, 1);
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
+            Ambiente.Separador(f, 1);
             Assert.Equal(new[] { 24.81, 7.46, 4.69, 29.5 }, Totais(f));
-            Fecha(f);
+            Ambiente.Fecha(f);
 
-            f = new formEncomendas();
-            f.Show();
-            Separador(f, 1);
+            f = Ambiente.AbreEncomendas();
+            Ambiente.Separador(f, 1);
             Assert.Equal(new[] { 0.0, 0, 0, 0 }, Totais(f));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         static double[] Totais(formEncomendas f)
@@ -295,13 +225,13 @@ namespace MobileEnc.Tests
             Ambiente.Dados("update produtos set valorimposto=0.5 where codigo='P2'");
             using (Ambiente.Impressora imp = Ambiente.NovaImpressora())
             {
-                formEncomendas f = AbreComCliente("C1");
+                formEncomendas f = Ambiente.AbreEncomendas("C1");
                 Linha(f, "P1", 3);
                 Linha(f, "P2", 1);
-                Separador(f, 1);
+                Ambiente.Separador(f, 1);
                 Ambiente.Menu(f, "menuImprimirEncomenda");
                 string texto = imp.Lido();
-                Fecha(f);
+                Ambiente.Fecha(f);
                 Assert.Contains("Empresa de Teste, Lda", texto);
                 Assert.Contains("  Cliente Um", texto);
                 Assert.Contains("  Rua A", texto);
@@ -324,12 +254,12 @@ namespace MobileEnc.Tests
             Ambiente.Dados("update produtos set descricao='Parafuso sextavado inox A2 de oito por cem' where codigo='P1'");
             using (Ambiente.Impressora imp = Ambiente.NovaImpressora())
             {
-                formEncomendas f = AbreComCliente("C1");
+                formEncomendas f = Ambiente.AbreEncomendas("C1");
                 Linha(f, "P1", 3);
-                Separador(f, 1);
+                Ambiente.Separador(f, 1);
                 Ambiente.Menu(f, "menuImprimirEncomenda");
                 string texto = imp.Lido();
-                Fecha(f);
+                Ambiente.Fecha(f);
                 Assert.Contains("Descricao                                   Qty", texto);
                 Assert.Contains("Parafuso sextavado inox A2 de ".PadRight(43) + "3.00\r", texto);
                 Assert.DoesNotContain("Total", texto);
@@ -342,15 +272,15 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase("update Configura set printer_comport='/tmp/mobileenc-teste-sem-porta'");
             Ambiente.ClienteEProdutos();
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 3);
-            Separador(f, 1);
-            using (Caixas c = new Caixas())
+            Ambiente.Separador(f, 1);
+            using (Ambiente.Caixas c = new Ambiente.Caixas())
             {
                 Ambiente.Menu(f, "menuImprimirEncomenda");
                 Assert.Equal(new[] { "Ocorreu um erro ao tentar imprimir o documento!" }, c.Textos);
             }
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 11: visits are recorded for the client, listed (this seller's only) and deleted.</summary>
@@ -360,9 +290,9 @@ namespace MobileEnc.Tests
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into visitas (vendedor,cliente,data,hora,guid,enviadoecn) values ('02','C1','2026-01-05','10:00','x','N')");
-            formEncomendas f = AbreComCliente("C1");
-            Separador(f, 2);
-            using (new Caixas(DialogResult.Yes, DialogResult.Yes, DialogResult.Yes))
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
+            Ambiente.Separador(f, 2);
+            using (new Ambiente.Caixas(DialogResult.Yes, DialogResult.Yes, DialogResult.Yes))
             {
                 Ambiente.Menu(f, "menuRegistaVisita");
                 Ambiente.Menu(f, "menuRegistaVisita");
@@ -371,10 +301,10 @@ namespace MobileEnc.Tests
             int listadas = 0, restam = 0;
             Ambiente.QuandoAbrir<formHistoricoVisitas>(h =>
             {
-                C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(h, "gridVisitas");
+                C1FlexGrid g = Ambiente.Grelha(h, "gridVisitas");
                 listadas = g.Rows.Count - 1;
                 g.Row = 1;
-                using (new Caixas(DialogResult.Yes))
+                using (new Ambiente.Caixas(DialogResult.Yes))
                     Ambiente.Chama(h, "menuEliminar_Click", null, EventArgs.Empty);
                 restam = g.Rows.Count - 1;
                 Ambiente.Chama(h, "menuFechar_Click", null, EventArgs.Empty);
@@ -383,7 +313,7 @@ namespace MobileEnc.Tests
             Assert.Equal(2, listadas);
             Assert.Equal(1, restam);
             Assert.Equal("1", Valor("select count(*) from visitas where vendedor='01'"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 11: a second visit on the same day is asked about, and a No to either question records nothing.</summary>
@@ -392,9 +322,9 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
-            formEncomendas f = AbreComCliente("C1");
-            Separador(f, 2);
-            using (Caixas c = new Caixas(DialogResult.No, DialogResult.Yes, DialogResult.No))
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
+            Ambiente.Separador(f, 2);
+            using (Ambiente.Caixas c = new Ambiente.Caixas(DialogResult.No, DialogResult.Yes, DialogResult.No))
             {
                 Ambiente.Menu(f, "menuRegistaVisita");
                 Assert.Equal("0", Valor("select count(*) from visitas"));
@@ -403,7 +333,7 @@ namespace MobileEnc.Tests
                 Assert.Equal("Já registou uma visita para este cliente hoje", c.Textos[2]);
             }
             Assert.Equal("1", Valor("select count(*) from visitas"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 12: competitor prices are recorded with new competitors and notes, listed and deleted.</summary>
@@ -413,17 +343,16 @@ namespace MobileEnc.Tests
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into concorrenciaconc (concorrente) values ('Loja Norte')");
-            formEncomendas f = AbreComCliente("C1");
-            Ambiente.Campo<TextBox>(f, "txtPesq").Text = "Martelo";
-            Ambiente.Chama(f, "butPesquisa_Click", null, EventArgs.Empty);
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
+            Ambiente.Pesquisa(f, "Martelo");
             int listados = 0, restam = 0;
             Ambiente.QuandoAbrir<formConcorrencia>(c =>
             {
                 Grava(c, "Loja Norte", "Campanha", 9.5);
                 Grava(c, "Loja Sul", "Campanha", 11);
-                C1FlexGrid h = Ambiente.Campo<C1FlexGrid>(c, "gridHistorico");
+                C1FlexGrid h = Ambiente.Grelha(c, "gridHistorico");
                 listados = h.Rows.Count - 1;
-                using (new Caixas(DialogResult.Yes, DialogResult.Yes, DialogResult.Yes))
+                using (new Ambiente.Caixas(DialogResult.Yes, DialogResult.Yes, DialogResult.Yes))
                 {
                     Ambiente.Chama(c, "butEliminarHistorico_Click", null, EventArgs.Empty);
                     Ambiente.Chama(c, "butEliminarConcorrente_Click", null, EventArgs.Empty);
@@ -439,7 +368,7 @@ namespace MobileEnc.Tests
             Assert.Equal(new object[] { "P2", "Loja Sul", 11.0, "Campanha", "N" }, t.Rows.Cast<DataRow>().Single().ItemArray);
             Assert.Equal("Loja Sul", Valor("select group_concat(concorrente) from concorrenciaconc"));
             Assert.Equal("0", Valor("select count(*) from concorrenciaobs"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         static void Grava(formConcorrencia c, string concorrente, string obs, double preco)
@@ -456,12 +385,11 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
-            formEncomendas f = AbreComCliente("C1");
-            using (Caixas cx = new Caixas())
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
+            using (Ambiente.Caixas cx = new Ambiente.Caixas())
             {
                 Ambiente.Menu(f, "menuPrecosConcorrencia");
-                Ambiente.Campo<TextBox>(f, "txtPesq").Text = "Martelo";
-                Ambiente.Chama(f, "butPesquisa_Click", null, EventArgs.Empty);
+                Ambiente.Pesquisa(f, "Martelo");
                 Ambiente.QuandoAbrir<formConcorrencia>(c =>
                 {
                     Grava(c, "Loja Norte", "", 0);
@@ -472,7 +400,7 @@ namespace MobileEnc.Tests
                 Assert.Equal(new[] { "Não tem nenhum produto seleccionado!", "Não pode gravar sem preço!", "Não pode gravar sem concorrente!" }, cx.Textos);
             }
             Assert.Equal("0", Valor("select count(*) from concorrencia"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 13: the client's documents signed by what they do to the account, then the balance.</summary>
@@ -483,18 +411,18 @@ namespace MobileEnc.Tests
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into movcliente (cliente,tipo,numero,data,datavenc,totaldoc,saldodoc,afecta) values " +
                 "('C1','FT','7','2026-01-10','2026-02-10',100,60,'D+'),('C1','NC','2','2026-02-01','2026-02-01',30,30,'D-'),('C2','FT','8','2026-01-11','2026-02-11',50,50,'D+')");
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             List<string> linhas = new List<string>();
             Ambiente.QuandoAbrir<formExtratoCliente>(e =>
             {
-                C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(e, "gridExtracto");
+                C1FlexGrid g = Ambiente.Grelha(e, "gridExtracto");
                 for (int r = 1; r < g.Rows.Count; r++)
-                    linhas.Add(string.Join("|", new[] { "tipo", "numero", "totaldoc", "saldodoc" }.Select(c => Convert.ToString(g[r, g.Cols[c].Index]))));
+                    linhas.Add(string.Join("|", new[] { "tipo", "numero", "totaldoc", "saldodoc" }.Select(c => Convert.ToString(Ambiente.Celula(g, r, c)))));
                 Ambiente.Chama(e, "menuFechar_Click", null, EventArgs.Empty);
             });
             Ambiente.Menu(f, "menuExtratoCliente");
             Assert.Equal(new[] { "FT|7|100|60", "NC|2|-30|-30", "|||", "|SALDO||30" }, linhas);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Jobs 13 and 14 refused with no client chosen.</summary>
@@ -502,15 +430,14 @@ namespace MobileEnc.Tests
         public void ExtratosRecusadosSemCliente()
         {
             Ambiente.NovaBase();
-            formEncomendas f = new formEncomendas();
-            f.Show();
-            using (Caixas c = new Caixas())
+            formEncomendas f = Ambiente.AbreEncomendas();
+            using (Ambiente.Caixas c = new Ambiente.Caixas())
             {
                 Ambiente.Menu(f, "menuExtratoCliente");
                 Ambiente.Menu(f, "menuExtratoProduto");
                 Assert.Equal(2, c.Textos.Count(t => t == "Tem que seleccionar o cliente para visualizar o extrato!"));
             }
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 14: the client's movements of the product clicked, then of all products.</summary>
@@ -521,9 +448,9 @@ namespace MobileEnc.Tests
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into movproduto (cliente,produto,data,tipo,numero,quantidade,preco,desconto1,desconto2,desconto3,bonus,afectastk) values " +
                 "('C1','P1','2026-01-10','FT','7',5,2,10,0,0,1,'S-'),('C1','P2','2026-01-12','FT','9',2,12,0,0,0,0,'S-'),('C1','P1','2026-02-01','NC','2',1,2,0,0,0,0,'E-'),('C2','P1','2026-01-11','FT','8',4,2,0,0,0,0,'S-')");
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 1);
-            Separador(f, 1);
+            Ambiente.Separador(f, 1);
             Selecciona(f, "P1");
             Ambiente.Chama(f, "gridEncomenda_Click", null, EventArgs.Empty);
             List<string> linhas = new List<string>();
@@ -537,16 +464,16 @@ namespace MobileEnc.Tests
             Ambiente.Menu(f, "menuExtratoProduto");
             Assert.Equal(new[] { "Parafuso", "FT|7|-5|2|10|1", "NC|2|1|2|0|0",
                 "Todos os Produtos", "FT|7|-5|2|10|1|Parafuso", "FT|9|-2|12|0|0|Martelo", "NC|2|1|2|0|0|Parafuso" }, linhas);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         static void Lista(formExtratoProduto e, List<string> linhas)
         {
-            C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(e, "gridExtrato");
+            C1FlexGrid g = Ambiente.Grelha(e, "gridExtrato");
             linhas.Add(Ambiente.Campo<Label>(e, "lblProduto").Text);
             string[] colunas = { "tipo", "numero", "quantidade", "preco", "desconto1", "bonus", "descricao" };
             for (int r = 1; r < g.Rows.Count; r++)
-                linhas.Add(string.Join("|", colunas.Where(c => g.Cols[c].Visible).Select(c => Convert.ToString(g[r, g.Cols[c].Index]))));
+                linhas.Add(string.Join("|", colunas.Where(c => g.Cols[c].Visible).Select(c => Convert.ToString(Ambiente.Celula(g, r, c)))));
         }
 
         /// <summary>Job 18: the order tab shows the lines already sent only while the menu item is ticked.</summary>
@@ -556,10 +483,10 @@ namespace MobileEnc.Tests
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
             Ambiente.Dados("insert into movimentos (enviadoecn,proveniencia,cliente,produto,data,hora,quantidade,preco,desconto1,desconto2,desconto3) values ('S','E','C1','P2','2026-01-10','10:00:00',4,12,0,0,0)");
-            formEncomendas f = AbreComCliente("C1");
+            formEncomendas f = Ambiente.AbreEncomendas("C1");
             Linha(f, "P1", 1);
-            Separador(f, 1);
-            C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(f, "gridEncomenda");
+            Ambiente.Separador(f, 1);
+            C1FlexGrid g = Ambiente.Grelha(f, "gridEncomenda");
             Browse b = Ambiente.Campo<Browse>(f, "m_gridEncomenda");
             Assert.Equal(2, g.Rows.Count);
             Ambiente.Menu(f, "menuVerEnviadasECN");
@@ -569,7 +496,7 @@ namespace MobileEnc.Tests
             Assert.Equal(4.0, b.GetValorColuna("quantidade", 2));
             Ambiente.Menu(f, "menuVerEnviadasECN");
             Assert.Equal(2, g.Rows.Count);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
     }
 }

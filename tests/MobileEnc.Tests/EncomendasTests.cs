@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using Xunit;
@@ -16,95 +15,30 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase(configExtra);
             Ambiente.ClienteEProdutos();
-            formEncomendas f = new formEncomendas();
-            f.Show();
-            return f;
+            return Ambiente.AbreEncomendas();
         }
 
-        static void Fecha(formEncomendas f)
+        /// <summary>Scrolls the cell into view, then taps it.</summary>
+        static void MostraEToca(C1FlexGrid grid, int row, string coluna)
         {
-            Ambiente.Menu(f, "menuFechar");
-            f.Dispose();
-        }
-
-        /// <summary>Picks the client in formPesquisaClientes by typing its code and pressing OK.</summary>
-        static void Escolhe(formPesquisaClientes fp, string codigo)
-        {
-            Ambiente.Campo<TextBox>(fp, "txtPesquisa").Text = codigo;
-            Ambiente.Chama(fp, "menuOK_Click", null, EventArgs.Empty);
-        }
-
-        static void EscolheCliente(formEncomendas f, string codigo)
-        {
-            Ambiente.QuandoAbrir<formPesquisaClientes>(fp => Escolhe(fp, codigo));
-            Ambiente.Chama(f, "butCliente_Click", null, EventArgs.Empty);
-        }
-
-        /// <summary>Answers the next message box with <paramref name="resposta"/>; its text is added to <paramref name="textos"/>.</summary>
-        static void Responde(List<string> textos, DialogResult resposta)
-        {
-            Timer t = new Timer();
-            t.Interval = 50;
-            t.Tick += delegate
-            {
-                foreach (Form m in Application.OpenForms)
-                {
-                    if (m.GetType().Name == "MessageBoxForm" && m.Visible)
-                    {
-                        t.Stop();
-                        t.Dispose();
-                        textos.Add((string)m.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m));
-                        m.DialogResult = resposta;
-                        return;
-                    }
-                }
-            };
-            t.Start();
-        }
-
-        /// <summary>Taps a cell: the grid's own mouse-down at a point inside it.</summary>
-        static void Toca(C1FlexGrid grid, int row, string coluna)
-        {
-            int col = grid.Cols[coluna].Index;
-            grid.ShowCell(row, col);
-            for (int y = 0; y < grid.Height; y += 2)
-                for (int x = 0; x < grid.Width; x += 2)
-                {
-                    HitTestInfo h = grid.HitTest(x, y);
-                    if (h.Row == row && h.Column == col)
-                    {
-                        typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
-                            .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-                        return;
-                    }
-                }
-            throw new InvalidOperationException("cell not shown: " + row + "," + coluna);
+            grid.ShowCell(row, grid.Cols[coluna].Index);
+            Ambiente.Toca(grid, row, coluna);
         }
 
         /// <summary>Taps a cell and types a value into the editor it opened, ended with Enter.</summary>
         static void Escreve(C1FlexGrid grid, int row, string coluna, string texto)
         {
-            Toca(grid, row, coluna);
-            Ambiente.Campo<TextBox>(grid, "editor").Text = texto;
+            MostraEToca(grid, row, coluna);
+            Ambiente.Escreve(grid, texto);
             grid.FinishEditing(false);
-        }
-
-        static C1FlexGrid Grelha(Form f, string nome)
-        {
-            return Ambiente.Campo<C1FlexGrid>(f, nome);
         }
 
         /// <summary>First data row whose column holds the value, or -1.</summary>
         static int Linha(C1FlexGrid grid, string coluna, string valor)
         {
             for (int r = 1; r < grid.Rows.Count; r++)
-                if (Convert.ToString(grid[r, grid.Cols[coluna].Index]).Trim() == valor) return r;
+                if (Convert.ToString(Ambiente.Celula(grid, r, coluna)).Trim() == valor) return r;
             return -1;
-        }
-
-        static object Celula(C1FlexGrid grid, int row, string coluna)
-        {
-            return grid[row, grid.Cols[coluna].Index];
         }
 
         /// <summary>The data sheet (client or product) as caption → value.</summary>
@@ -112,14 +46,8 @@ namespace MobileEnc.Tests
         {
             Dictionary<string, string> d = new Dictionary<string, string>();
             for (int r = 1; r < grid.Rows.Count; r++)
-                d[Convert.ToString(Celula(grid, r, "Caption"))] = Convert.ToString(Celula(grid, r, "Value"));
+                d[Convert.ToString(Ambiente.Celula(grid, r, "Caption"))] = Convert.ToString(Ambiente.Celula(grid, r, "Value"));
             return d;
-        }
-
-        static void Pesquisa(formEncomendas f, string texto)
-        {
-            Ambiente.Campo<TextBox>(f, "txtPesq").Text = texto;
-            Ambiente.Chama(f, "butPesquisa_Click", null, EventArgs.Empty);
         }
 
         /// <summary>Taps a letter of the A..Z (listViewLetras) or Aa..Zz (listViewLetras1) list.</summary>
@@ -130,11 +58,6 @@ namespace MobileEnc.Tests
             foreach (ListViewItem i in lv.Items)
                 if (i.Text == letra) i.Selected = true;
             Ambiente.Chama(f, lista + "_ItemActivate", lv, EventArgs.Empty);
-        }
-
-        static void Separador(formEncomendas f, int indice)
-        {
-            Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = indice;
         }
 
         static DataRow Movimento(string cliente, string produto)
@@ -151,15 +74,15 @@ namespace MobileEnc.Tests
         public void ClienteEscolhidoMostraFicha()
         {
             formEncomendas f = Abre();
-            Ambiente.QuandoAbrir<formPesquisaClientes>(fp => Escolhe(fp, "C1"));
-            Separador(f, 2);
-            Dictionary<string, string> ficha = Ficha(Grelha(f, "gridCliente"));
+            Ambiente.QuandoAbrir<formPesquisaClientes>(fp => Ambiente.EscolheCliente(fp, "C1"));
+            Ambiente.Separador(f, 2);
+            Dictionary<string, string> ficha = Ficha(Ambiente.Grelha(f, "gridCliente"));
             Assert.Equal("C1", ficha["Código:"]);
             Assert.Equal("Cliente Um", ficha["Nome:"]);
             Assert.Equal("2", ficha["Preçário:"]);
             Assert.Equal("10.00", ficha["Desc.1:"]);
             Assert.Equal("Cliente Um", Ambiente.Campo<Label>(f, "lblNomeCliente").Text);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 2: a blocked client is picked but refused on ordering unless the setting allows it.</summary>
@@ -167,22 +90,23 @@ namespace MobileEnc.Tests
         public void ClienteBloqueadoSoEncomendaComADefinicao()
         {
             formEncomendas f = Abre();
-            EscolheCliente(f, "C2");
-            Pesquisa(f, "Parafuso");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            List<string> msg = new List<string>();
-            Responde(msg, DialogResult.OK);
-            Toca(gp, 1, "Mais");
-            Assert.Equal("Cliente Inactivo!\nNão pode efectuar encomendas.", msg[0]);
+            Ambiente.EscolheCliente(f, "C2");
+            Ambiente.Pesquisa(f, "Parafuso");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.OK))
+            {
+                MostraEToca(gp, 1, "Mais");
+                Assert.Equal("Cliente Inactivo!\nNão pode efectuar encomendas.", caixas.Textos[0]);
+            }
             Assert.Equal(0, Ambiente.Dados("select count(*) from movimentos"));
             Assert.Equal(2, Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex);
 
             Ambiente.Config("update Configura set movimentaclientesbloqueados='S'");
             MainMod.LerConfiguracao();
-            Separador(f, 0);
-            Toca(gp, 1, "Mais");
+            Ambiente.Separador(f, 0);
+            MostraEToca(gp, 1, "Mais");
             Assert.Equal(1.0, Movimento("C2", "P1")["quantidade"]);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 3: search by description, code and family, the letter lists and the promotions, with the client's prices.</summary>
@@ -191,45 +115,46 @@ namespace MobileEnc.Tests
         {
             formEncomendas f = Abre();
             Ambiente.Dados(Promocao, "P2", "", "", "");
-            EscolheCliente(f, "C1");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
+            Ambiente.EscolheCliente(f, "C1");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
 
-            Pesquisa(f, "rafu");
+            Ambiente.Pesquisa(f, "rafu");
             Assert.Equal(2, gp.Rows.Count);
-            Assert.Equal("P1", Celula(gp, 1, "Codigo"));
-            Assert.Equal(2.0, Celula(gp, 1, "Preco"));
-            Assert.Equal(10.0, Celula(gp, 1, "Desconto1"));
+            Assert.Equal("P1", Ambiente.Celula(gp, 1, "Codigo"));
+            Assert.Equal(2.0, Ambiente.Celula(gp, 1, "Preco"));
+            Assert.Equal(10.0, Ambiente.Celula(gp, 1, "Desconto1"));
 
             Ambiente.Campo<esel>(f, "eselTipoPesq").m_ctrl.SelectedIndex = 1;
             Ambiente.Campo<CheckBox>(f, "checkSoInicio").Checked = true;
-            Pesquisa(f, "P");
+            Ambiente.Pesquisa(f, "P");
             Assert.Equal(3, gp.Rows.Count);
 
             Ambiente.Campo<esel>(f, "eselTipoPesq").m_ctrl.SelectedIndex = 3;
             Ambiente.Campo<esel>(f, "eselConteudoPesq").m_ctrl.SelectedIndex = 1;
             Ambiente.Chama(f, "butPesquisa_Click", null, EventArgs.Empty);
             Assert.Equal(2, gp.Rows.Count);
-            Assert.Equal("P2", Celula(gp, 1, "Codigo"));
+            Assert.Equal("P2", Ambiente.Celula(gp, 1, "Codigo"));
 
             Letra(f, "listViewLetras", "P");
             Assert.Equal(2, Ambiente.Campo<TabControl>(f, "tabPesq").SelectedIndex);
             Letra(f, "listViewLetras1", "Pa");
             Assert.Equal(2, gp.Rows.Count);
-            Assert.Equal("Parafuso", Celula(gp, 1, "Descricao"));
+            Assert.Equal("Parafuso", Ambiente.Celula(gp, 1, "Descricao"));
 
             // The promotion row is listed with its prices cleared: the line takes the promotion's own.
             Letra(f, "listViewLetras", "Pp");
             Assert.Equal(2, gp.Rows.Count);
-            Assert.Equal("P2", Celula(gp, 1, "Codigo"));
-            Assert.Equal(0.0, Celula(gp, 1, "Preco"));
+            Assert.Equal("P2", Ambiente.Celula(gp, 1, "Codigo"));
+            Assert.Equal(0.0, Ambiente.Celula(gp, 1, "Preco"));
 
             // A description search with nothing typed is refused.
             Ambiente.Campo<esel>(f, "eselTipoPesq").m_ctrl.SelectedIndex = 0;
-            List<string> msg = new List<string>();
-            Responde(msg, DialogResult.OK);
-            Pesquisa(f, "");
-            Assert.Equal("Tem que introduzir digitos no campo de pesquisa!", msg[0]);
-            Fecha(f);
+            using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.OK))
+            {
+                Ambiente.Pesquisa(f, "");
+                Assert.Equal("Tem que introduzir digitos no campo de pesquisa!", caixas.Textos[0]);
+            }
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 4: the product sheet of the product tapped, with the client's price, promotion and stock by warehouse and batch.</summary>
@@ -239,11 +164,11 @@ namespace MobileEnc.Tests
             formEncomendas f = Abre();
             Ambiente.Dados(Promocao, "P2", "", "", "");
             Ambiente.Dados("insert into armazensexistencia values ('P2','001','L1','2024-01-01','2027-01-31',3),('P2','002','','','',2)");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "Martelo");
-            Toca(Grelha(f, "gridProdutos"), 1, "Descricao");
-            Separador(f, 3);
-            Dictionary<string, string> ficha = Ficha(Grelha(f, "gridProduto"));
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "Martelo");
+            MostraEToca(Ambiente.Grelha(f, "gridProdutos"), 1, "Descricao");
+            Ambiente.Separador(f, 3);
+            Dictionary<string, string> ficha = Ficha(Ambiente.Grelha(f, "gridProduto"));
             Assert.Equal("P2", ficha["Código:"]);
             Assert.Equal("Martelo", ficha["Descrição:"]);
             Assert.Equal("12.000", ficha["PV2:"]);
@@ -252,7 +177,7 @@ namespace MobileEnc.Tests
             Assert.Equal("3.00 (Lot.L1/Val.31-01-2027)", ficha["Ex.Arm(001):"]);
             Assert.Equal("2.00", ficha["Ex.Arm(002):"]);
             Assert.Equal("5.00", ficha["Ex.Total:"]);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>
@@ -263,13 +188,13 @@ namespace MobileEnc.Tests
         public void LinhasDaEncomenda()
         {
             formEncomendas f = Abre();
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "r");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "r");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
             int martelo = Linha(gp, "Codigo", "P2"), parafuso = Linha(gp, "Codigo", "P1");
-            Toca(gp, martelo, "Mais");
-            Toca(gp, martelo, "Mais");
-            Toca(gp, martelo, "Menos");
+            MostraEToca(gp, martelo, "Mais");
+            MostraEToca(gp, martelo, "Mais");
+            MostraEToca(gp, martelo, "Menos");
             Escreve(gp, parafuso, "Quantidade", "7");
             DataRow m = Movimento("C1", "P2");
             Assert.Equal(1.0, m["quantidade"]);
@@ -278,15 +203,15 @@ namespace MobileEnc.Tests
             Assert.Equal("N", m["promo"]);
             Assert.Equal(7.0, Movimento("C1", "P1")["quantidade"]);
 
-            Separador(f, 1);
-            C1FlexGrid ge = Grelha(f, "gridEncomenda");
+            Ambiente.Separador(f, 1);
+            C1FlexGrid ge = Ambiente.Grelha(f, "gridEncomenda");
             int l = Linha(ge, "produto", "P2");
             Escreve(ge, l, "Preco", "11.5");
             Escreve(ge, Linha(ge, "produto", "P2"), "Desconto2", "3");
             m = Movimento("C1", "P2");
             Assert.Equal(11.5, m["preco"]);
             Assert.Equal(3.0, m["desconto2"]);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 5: with no client, or on an inactive product, no line is written.</summary>
@@ -295,18 +220,18 @@ namespace MobileEnc.Tests
         {
             formEncomendas f = Abre();
             Ambiente.Dados("update produtos set situacao='0' where codigo='P2'");
-            Pesquisa(f, "r");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            List<string> msg = new List<string>();
-            Responde(msg, DialogResult.OK);
-            Ambiente.QuandoAbrir<formPesquisaClientes>(fp => Ambiente.Chama(fp, "menuCancelar_Click", null, EventArgs.Empty));
-            Toca(gp, Linha(gp, "Codigo", "P1"), "Mais");
-            Assert.Equal("Não definiu o cliente!", msg[0]);
-            Responde(msg, DialogResult.OK);
-            Toca(gp, Linha(gp, "Codigo", "P2"), "Mais");
-            Assert.Equal("Produto Inactivo!\nNão pode efectuar encomendas.", msg[1]);
+            Ambiente.Pesquisa(f, "r");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.OK, DialogResult.OK))
+            {
+                Ambiente.QuandoAbrir<formPesquisaClientes>(fp => Ambiente.Chama(fp, "menuCancelar_Click", null, EventArgs.Empty));
+                MostraEToca(gp, Linha(gp, "Codigo", "P1"), "Mais");
+                Assert.Equal("Não definiu o cliente!", caixas.Textos[0]);
+                MostraEToca(gp, Linha(gp, "Codigo", "P2"), "Mais");
+                Assert.Equal("Produto Inactivo!\nNão pode efectuar encomendas.", caixas.Textos[1]);
+            }
             Assert.Equal(0, Ambiente.Dados("select count(*) from movimentos"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>
@@ -318,35 +243,36 @@ namespace MobileEnc.Tests
         {
             formEncomendas f = Abre();
             Ambiente.Dados(Promocao, "P2", "", "", "");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "r");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "r");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
             Escreve(gp, Linha(gp, "Codigo", "P1"), "Quantidade", "-4");
             Assert.Equal(0.0, Movimento("C1", "P1")["quantidade"]);
-            Toca(gp, Linha(gp, "Codigo", "P1"), "Mais");
-            Toca(gp, Linha(gp, "Codigo", "P2"), "Mais");
+            MostraEToca(gp, Linha(gp, "Codigo", "P1"), "Mais");
+            MostraEToca(gp, Linha(gp, "Codigo", "P2"), "Mais");
 
-            Separador(f, 1);
-            C1FlexGrid ge = Grelha(f, "gridEncomenda");
-            List<string> msg = new List<string>();
-            Responde(msg, DialogResult.OK);
-            Escreve(ge, Linha(ge, "produto", "P1"), "Desconto1", "150");
-            Assert.Equal("Desconto 1 Inválido!", msg[0]);
+            Ambiente.Separador(f, 1);
+            C1FlexGrid ge = Ambiente.Grelha(f, "gridEncomenda");
+            using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.OK))
+            {
+                Escreve(ge, Linha(ge, "produto", "P1"), "Desconto1", "150");
+                Assert.Equal("Desconto 1 Inválido!", caixas.Textos[0]);
+            }
             Assert.Equal(0.0, Movimento("C1", "P1")["desconto1"]);
 
-            Toca(ge, Linha(ge, "produto", "P2"), "Preco");
+            MostraEToca(ge, Linha(ge, "produto", "P2"), "Preco");
             Assert.False(Ambiente.Campo<TextBox>(ge, "editor").Visible);
-            Fecha(f);
+            Ambiente.Fecha(f);
 
             f = Abre("update Configura set alteraprecos='N'");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "r");
-            Toca(Grelha(f, "gridProdutos"), Linha(Grelha(f, "gridProdutos"), "Codigo", "P1"), "Mais");
-            Separador(f, 1);
-            ge = Grelha(f, "gridEncomenda");
-            Toca(ge, 1, "Preco");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "r");
+            MostraEToca(Ambiente.Grelha(f, "gridProdutos"), Linha(Ambiente.Grelha(f, "gridProdutos"), "Codigo", "P1"), "Mais");
+            Ambiente.Separador(f, 1);
+            ge = Ambiente.Grelha(f, "gridEncomenda");
+            MostraEToca(ge, 1, "Preco");
             Assert.False(Ambiente.Campo<TextBox>(ge, "editor").Visible);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 5 (drint on an empty unit position): the unit cycles blank → UN → CX → blank, only on a line with quantity.</summary>
@@ -354,22 +280,22 @@ namespace MobileEnc.Tests
         public void UnidadesEmCiclo()
         {
             formEncomendas f = Abre();
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "Parafuso");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            Toca(gp, 1, "Unidade");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "Parafuso");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            MostraEToca(gp, 1, "Unidade");
             Assert.Equal(0, Ambiente.Dados("select count(*) from movimentos"));
-            Toca(gp, 1, "Mais");
+            MostraEToca(gp, 1, "Mais");
             string[] esperado = { "UN", "CX", "" };
             int[] posicao = { 0, 1, -1 };
             for (int i = 0; i < 3; i++)
             {
-                Toca(gp, 1, "Unidade");
+                MostraEToca(gp, 1, "Unidade");
                 DataRow m = Movimento("C1", "P1");
                 Assert.Equal(esperado[i], Convert.ToString(m["unidade"]));
                 Assert.Equal(posicao[i], Convert.ToInt32(m["unidadepos"]));
             }
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 6: the order tab lists the client's unsent lines, promotions marked; deleting keeps sent lines and asks first.</summary>
@@ -379,29 +305,29 @@ namespace MobileEnc.Tests
             formEncomendas f = Abre();
             Ambiente.Dados(Promocao, "P2", "", "", "");
             Ambiente.Dados("insert into movimentos (enviadoecn,proveniencia,cliente,produto,data,hora,quantidade,preco,desconto1,desconto2,desconto3,promo) values ('S','E','C1','P1','2024-01-02','10:00:00',4,2,0,0,0,'N')");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "r");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            Toca(gp, Linha(gp, "Codigo", "P1"), "Mais");
-            Toca(gp, Linha(gp, "Codigo", "P2"), "Mais");
-            Separador(f, 1);
-            C1FlexGrid ge = Grelha(f, "gridEncomenda");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "r");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            MostraEToca(gp, Linha(gp, "Codigo", "P1"), "Mais");
+            MostraEToca(gp, Linha(gp, "Codigo", "P2"), "Mais");
+            Ambiente.Separador(f, 1);
+            C1FlexGrid ge = Ambiente.Grelha(f, "gridEncomenda");
             Assert.Equal(3, ge.Rows.Count);
             Assert.Equal(System.Drawing.Color.Green, ge.Rows[Linha(ge, "produto", "P2")].StyleNew.BackColor);
-            Assert.Equal(9.5, Celula(ge, Linha(ge, "produto", "P2"), "Preco"));
+            Assert.Equal(9.5, Ambiente.Celula(ge, Linha(ge, "produto", "P2"), "Preco"));
 
-            List<string> msg = new List<string>();
-            Responde(msg, DialogResult.No);
-            Ambiente.Menu(f, "menuEliminarEncomenda");
-            Assert.Equal("Confirma a ELIMINAÇÃO desta encomenda!", msg[0]);
-            Assert.Equal(3, Ambiente.Dados("select count(*) from movimentos"));
+            using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.No, DialogResult.Yes))
+            {
+                Ambiente.Menu(f, "menuEliminarEncomenda");
+                Assert.Equal("Confirma a ELIMINAÇÃO desta encomenda!", caixas.Textos[0]);
+                Assert.Equal(3, Ambiente.Dados("select count(*) from movimentos"));
 
-            Responde(msg, DialogResult.Yes);
-            Ambiente.Menu(f, "menuEliminarEncomenda");
+                Ambiente.Menu(f, "menuEliminarEncomenda");
+            }
             Assert.Equal(1, ge.Rows.Count);
             Assert.Equal("S", Ambiente.Dados("select group_concat(enviadoecn) from movimentos"));
-            Assert.Equal(0.0, Celula(gp, Linha(gp, "Codigo", "P1"), "Quantidade"));
-            Fecha(f);
+            Assert.Equal(0.0, Ambiente.Celula(gp, Linha(gp, "Codigo", "P1"), "Quantidade"));
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 15: the sheet's bonus row opens the tiers of the product's bonus code.</summary>
@@ -411,26 +337,26 @@ namespace MobileEnc.Tests
             formEncomendas f = Abre();
             Ambiente.Dados(Promocao, "P2", "", "", "B1");
             Ambiente.Dados("insert into bonuspatamares values ('B1',1,9,1),('B1',10,99,3),('B2',1,99,7)");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "Martelo");
-            Toca(Grelha(f, "gridProdutos"), 1, "Mais");
-            Separador(f, 1);
-            C1FlexGrid ge = Grelha(f, "gridEncomenda");
-            Toca(ge, 1, "Descricao");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "Martelo");
+            MostraEToca(Ambiente.Grelha(f, "gridProdutos"), 1, "Mais");
+            Ambiente.Separador(f, 1);
+            C1FlexGrid ge = Ambiente.Grelha(f, "gridEncomenda");
+            MostraEToca(ge, 1, "Descricao");
             Ambiente.Chama(f, "gridEncomenda_Click", ge, EventArgs.Empty);
-            Separador(f, 3);
-            C1FlexGrid gf = Grelha(f, "gridProduto");
+            Ambiente.Separador(f, 3);
+            C1FlexGrid gf = Ambiente.Grelha(f, "gridProduto");
             List<string> tiers = new List<string>();
             Ambiente.QuandoAbrir<formBonusPatamares>(b =>
             {
-                C1FlexGrid g = Grelha(b, "gridPatamares");
+                C1FlexGrid g = Ambiente.Grelha(b, "gridPatamares");
                 for (int r = 1; r < g.Rows.Count; r++)
-                    tiers.Add(Celula(g, r, "limiteminimo") + "-" + Celula(g, r, "limitemaximo") + ":" + Celula(g, r, "bonusquantidade"));
+                    tiers.Add(Ambiente.Celula(g, r, "limiteminimo") + "-" + Ambiente.Celula(g, r, "limitemaximo") + ":" + Ambiente.Celula(g, r, "bonusquantidade"));
                 Ambiente.Chama(b, "menuFechar_Click", null, EventArgs.Empty);
             });
-            Toca(gf, Linha(gf, "Caption", "BÓNUS"), "Caption");
+            MostraEToca(gf, Linha(gf, "Caption", "BÓNUS"), "Caption");
             Assert.Equal(new[] { "1-9:1", "10-99:3" }, tiers);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>
@@ -443,21 +369,21 @@ namespace MobileEnc.Tests
             formEncomendas f = Abre();
             Ambiente.Dados(Promocao, "P2", "", "", "B1");
             Ambiente.Dados("insert into bonuspatamares values ('B1',1,9,1),('B1',10,99,3)");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "Martelo");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "Martelo");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
             string[] quantidades = { "9", "10", "100" };
             string[] bonus = { "1.00", "3.00", null };
             for (int i = 0; i < 3; i++)
             {
-                Separador(f, 0);
+                Ambiente.Separador(f, 0);
                 Escreve(gp, 1, "Quantidade", quantidades[i]);
                 Ambiente.Chama(f, "gridProdutos_Click", gp, EventArgs.Empty);
-                Separador(f, 3);
-                Dictionary<string, string> ficha = Ficha(Grelha(f, "gridProduto"));
+                Ambiente.Separador(f, 3);
+                Dictionary<string, string> ficha = Ficha(Ambiente.Grelha(f, "gridProduto"));
                 Assert.Equal(bonus[i], ficha.ContainsKey("BÓNUS") ? ficha["BÓNUS"] : null);
             }
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>
@@ -469,22 +395,22 @@ namespace MobileEnc.Tests
         {
             formEncomendas f = Abre("update Configura set tipopreco='P', preco='1', tipodesconto='P', desconto1='3', desconto2='1', desconto3=''");
             Ambiente.Dados("update produtos set desconto3=4 where codigo='P1'");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "Parafuso");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            Assert.Equal(1.5, Celula(gp, 1, "Preco"));
-            Assert.Equal(4.0, Celula(gp, 1, "Desconto1"));
-            Assert.Equal(5.0, Celula(gp, 1, "Desconto2"));
-            Assert.Equal(0.0, Celula(gp, 1, "Desconto3"));
-            Toca(gp, 1, "Mais");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "Parafuso");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            Assert.Equal(1.5, Ambiente.Celula(gp, 1, "Preco"));
+            Assert.Equal(4.0, Ambiente.Celula(gp, 1, "Desconto1"));
+            Assert.Equal(5.0, Ambiente.Celula(gp, 1, "Desconto2"));
+            Assert.Equal(0.0, Ambiente.Celula(gp, 1, "Desconto3"));
+            MostraEToca(gp, 1, "Mais");
             DataRow m = Movimento("C1", "P1");
             Assert.Equal(new object[] { 1.5, 4.0, 5.0, 0.0 }, new[] { m["preco"], m["desconto1"], m["desconto2"], m["desconto3"] });
-            Separador(f, 3);
-            Dictionary<string, string> ficha = Ficha(Grelha(f, "gridProduto"));
+            Ambiente.Separador(f, 3);
+            Dictionary<string, string> ficha = Ficha(Ambiente.Grelha(f, "gridProduto"));
             Assert.Equal("1.500", ficha["PV1:"]);
             Assert.Equal("4.00", ficha["Desc.1:"]);
             Assert.Equal("5.00", ficha["Desc.2:"]);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>
@@ -500,15 +426,15 @@ namespace MobileEnc.Tests
             Ambiente.Dados(Promocao.Replace("'001'", "'002'"), "P2", "", "", "");
             Ambiente.Dados("insert into produtos (codigo,descricao,situacao,precovenda2,desconto1) values ('P3','Prego','1',0.2,0)");
             Ambiente.Dados(Promocao, "P3", hoje, hoje, "");
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "r");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            foreach (string p in new[] { "P1", "P2", "P3" }) Toca(gp, Linha(gp, "Codigo", p), "Mais");
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "r");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            foreach (string p in new[] { "P1", "P2", "P3" }) MostraEToca(gp, Linha(gp, "Codigo", p), "Mais");
             Assert.Equal(new object[] { 2.0, "N" }, new[] { Movimento("C1", "P1")["preco"], Movimento("C1", "P1")["promo"] });
             Assert.Equal(new object[] { 12.0, "N" }, new[] { Movimento("C1", "P2")["preco"], Movimento("C1", "P2")["promo"] });
             DataRow m = Movimento("C1", "P3");
             Assert.Equal(new object[] { 9.5, 10.0, 5.0, "S", "PX" }, new[] { m["preco"], m["desconto1"], m["desconto2"], m["promo"], m["promocao"] });
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 16: with the scanner setting the entry opens at load, asks for the client and saves the scanned line.</summary>
@@ -519,7 +445,7 @@ namespace MobileEnc.Tests
             Ambiente.ClienteEProdutos();
             Ambiente.QuandoAbrir<formPesquisaClientes>(fp =>
             {
-                Escolhe(fp, "C1");
+                Ambiente.EscolheCliente(fp, "C1");
                 Ambiente.QuandoAbrir<formEncomendasInsScanner>(s =>
                 {
                     Ambiente.Campo<TextBox>(s, "txtProduto").Text = "P2";
@@ -534,13 +460,12 @@ namespace MobileEnc.Tests
                     Ambiente.Chama(s, "menuCancelar_Click", null, EventArgs.Empty);
                 });
             });
-            formEncomendas f = new formEncomendas();
-            f.Show();
+            formEncomendas f = Ambiente.AbreEncomendas();
             DataRow m = Movimento("C1", "P2");
             Assert.Equal(new object[] { 3.0, 12.0, 10.0 }, new[] { m["quantidade"], m["preco"], m["desconto1"] });
             Assert.Equal(1, Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex);
             Assert.Equal(1, (int)Ambiente.Dados("select count(*) from movimentos"));
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
 
         /// <summary>Job 5: closing stores a quantity still being typed and drops the lines brought back to zero.</summary>
@@ -548,14 +473,14 @@ namespace MobileEnc.Tests
         public void FecharGravaQuantidadeEmEdicaoEApagaZeros()
         {
             formEncomendas f = Abre();
-            EscolheCliente(f, "C1");
-            Pesquisa(f, "r");
-            C1FlexGrid gp = Grelha(f, "gridProdutos");
-            Toca(gp, Linha(gp, "Codigo", "P2"), "Mais");
-            Toca(gp, Linha(gp, "Codigo", "P2"), "Menos");
-            Toca(gp, Linha(gp, "Codigo", "P1"), "Quantidade");
-            Ambiente.Campo<TextBox>(gp, "editor").Text = "7";
-            Fecha(f);
+            Ambiente.EscolheCliente(f, "C1");
+            Ambiente.Pesquisa(f, "r");
+            C1FlexGrid gp = Ambiente.Grelha(f, "gridProdutos");
+            MostraEToca(gp, Linha(gp, "Codigo", "P2"), "Mais");
+            MostraEToca(gp, Linha(gp, "Codigo", "P2"), "Menos");
+            MostraEToca(gp, Linha(gp, "Codigo", "P1"), "Quantidade");
+            Ambiente.Escreve(gp, "7");
+            Ambiente.Fecha(f);
             DataTable t = Ambiente.Tabela("select produto,quantidade from movimentos");
             Assert.Equal(1, t.Rows.Count);
             Assert.Equal(new object[] { "P1", 7.0 }, t.Rows[0].ItemArray);
@@ -566,12 +491,15 @@ namespace MobileEnc.Tests
         public void CriaProduto()
         {
             formEncomendas f = Abre();
-            List<string> msg = new List<string>();
+            List<string> msg = null;
             Ambiente.QuandoAbrir<formProdutosIns>(p =>
             {
                 Ambiente.Campo<TextBox>(p, "txtCodigo").Text = "P1";
-                Responde(msg, DialogResult.OK);
-                Ambiente.Chama(p, "menuGravar_Click", null, EventArgs.Empty);
+                using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.OK))
+                {
+                    Ambiente.Chama(p, "menuGravar_Click", null, EventArgs.Empty);
+                    msg = caixas.Textos;
+                }
                 Ambiente.Campo<TextBox>(p, "txtCodigo").Text = "P7";
                 Ambiente.Campo<TextBox>(p, "txtDescricao").Text = "Alicate";
                 Ambiente.Campo<esel>(p, "eselGrupo").m_ctrl.SelectedIndex = 1;
@@ -582,7 +510,7 @@ namespace MobileEnc.Tests
             Assert.Equal("Já existe este código!", msg[0]);
             DataTable t = Ambiente.Tabela("select descricao,grupo,precovenda2,paracriar from produtos where codigo='P7'");
             Assert.Equal(new object[] { "Alicate", "Ferramentas", 7.25, 1 }, t.Rows[0].ItemArray);
-            Fecha(f);
+            Ambiente.Fecha(f);
         }
     }
 }

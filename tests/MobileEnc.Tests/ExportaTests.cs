@@ -1,12 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using Xunit;
@@ -41,13 +39,7 @@ namespace MobileEnc.Tests
 
         static C1FlexGrid Grelha(formExportaEncomendas f)
         {
-            return Ambiente.Campo<C1FlexGrid>(f, "gridEncomendas");
-        }
-
-        static object Celula(formExportaEncomendas f, int linha, string coluna)
-        {
-            C1FlexGrid g = Grelha(f);
-            return g[linha, g.Cols[coluna].Index];
+            return Ambiente.Grelha(f, "gridEncomendas");
         }
 
         static string Texto(Form f, string label)
@@ -74,14 +66,14 @@ namespace MobileEnc.Tests
                 Assert.Equal("Tem 1 Preços de concorrência", Texto(f, "labelPrecosConc"));
                 Assert.Equal("Tem 1 Visitas a Clientes", Texto(f, "labelVisitas"));
                 Assert.Equal(3, Grelha(f).Rows.Count);
-                Assert.Equal(new[] { "E", "R" }, new[] { Celula(f, 1, "Tipo"), Celula(f, 2, "Tipo") }.Select(v => v.ToString()).OrderBy(v => v));
+                Assert.Equal(new[] { "E", "R" }, new[] { Ambiente.Celula(Grelha(f), 1, "Tipo"), Ambiente.Celula(Grelha(f), 2, "Tipo") }.Select(v => v.ToString()).OrderBy(v => v));
 
                 Ambiente.Menu(f, "menuInverte");
-                Assert.All(new[] { 1, 2 }, r => Assert.Equal(1, Celula(f, r, "enviar")));
+                Assert.All(new[] { 1, 2 }, r => Assert.Equal(1, Ambiente.Celula(Grelha(f), r, "enviar")));
 
                 Ambiente.Menu(f, "menuVerEnviadas");
                 Assert.Equal(5, Grelha(f).Rows.Count);
-                Assert.Equal(2, Enumerable.Range(1, 4).Count(r => Celula(f, r, "enviado").ToString() == "S"));
+                Assert.Equal(2, Enumerable.Range(1, 4).Count(r => Ambiente.Celula(Grelha(f), r, "enviado").ToString() == "S"));
                 f.Close();
             }
         }
@@ -98,7 +90,7 @@ namespace MobileEnc.Tests
                 Ambiente.Dados("insert into visitas (vendedor,cliente,data,hora,guid,enviadoecn) values ('01','C2',@p0,'12:30','v2','N')", Hoje);
                 formExportaEncomendas f = Abre();
                 Ambiente.Menu(f, "menuInverte");
-                using (Mensagens m = new Mensagens("Yes"))
+                using (Ambiente.Caixas m = new Ambiente.Caixas(DialogResult.Yes))
                 {
                     Ambiente.Menu(f, "menuExportar");
                     Assert.Equal(new[] { "Confirma o Envio dos Movimentos?" }, m.Textos);
@@ -137,7 +129,7 @@ namespace MobileEnc.Tests
                 Assert.Equal("ECN Encontrado", Texto(f, "labelECN"));
             }
             Ambiente.Menu(f, "menuInverte");
-            using (Mensagens m = new Mensagens("Yes", "OK"))
+            using (Ambiente.Caixas m = new Ambiente.Caixas(DialogResult.Yes, DialogResult.OK))
             {
                 Ambiente.Menu(f, "menuExportar");
                 Assert.Equal(5, m.Textos.Count);
@@ -166,7 +158,7 @@ namespace MobileEnc.Tests
                 Assert.Equal("Servidor SQL Encontrado", Texto(f, "labelSQL"));
                 Assert.Equal("ECN não configurado", Texto(f, "labelECN"));
                 Assert.Equal(3, Grelha(f).Rows.Count);
-                using (Mensagens m = new Mensagens("Yes"))
+                using (Ambiente.Caixas m = new Ambiente.Caixas(DialogResult.Yes))
                 {
                     Ambiente.Menu(f, "menuExportar");
                     Assert.Single(m.Textos);
@@ -204,7 +196,7 @@ namespace MobileEnc.Tests
                 sql.Configura();
                 Pendentes();
                 formExportaEncomendas f = Abre();
-                using (Mensagens m = new Mensagens("Yes", "OK"))
+                using (Ambiente.Caixas m = new Ambiente.Caixas(DialogResult.Yes, DialogResult.OK))
                 {
                     Ambiente.Menu(f, "menuExportar");
                     Assert.Equal(2, m.Textos.Count);
@@ -328,38 +320,6 @@ namespace MobileEnc.Tests
             string d = Path.GetDirectoryName(typeof(Substituto).Assembly.Location);
             while (!File.Exists(Path.Combine(d, "MobileEnc.sln"))) d = Path.GetDirectoryName(d);
             return d;
-        }
-    }
-
-    /// <summary>
-    /// Answers the program's message boxes (Mono's MessageBoxForm) in turn with the buttons given, the last one
-    /// for all that follow, and keeps their texts.
-    /// </summary>
-    sealed class Mensagens : IDisposable
-    {
-        public readonly List<string> Textos = new List<string>();
-        readonly Timer t = new Timer();
-        readonly HashSet<Form> vistas = new HashSet<Form>();
-
-        public Mensagens(params string[] botoes)
-        {
-            t.Interval = 50;
-            t.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (f.GetType().Name != "MessageBoxForm" || !f.Visible || !vistas.Add(f)) continue;
-                    Textos.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-                    string botao = botoes[Math.Min(Textos.Count, botoes.Length) - 1];
-                    f.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == botao).PerformClick();
-                }
-            };
-            t.Start();
-        }
-
-        public void Dispose()
-        {
-            t.Dispose();
         }
     }
 }

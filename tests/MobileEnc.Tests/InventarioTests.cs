@@ -8,11 +8,6 @@ namespace MobileEnc.Tests
 {
     public class InventarioTests
     {
-        static string Dia(int dias)
-        {
-            return DateTime.Now.AddDays(dias).ToString("yyyy-MM-dd");
-        }
-
         /// <summary>
         /// Job 24: each target running today against what was sold in its period (current lines plus history);
         /// met in green, short in red; a target whose period ended is not shown.
@@ -22,23 +17,23 @@ namespace MobileEnc.Tests
         {
             Ambiente.NovaBase();
             Ambiente.ClienteEProdutos();
-            Ambiente.Dados("insert into tabobjectivos (produto,quantidade,datainicial,datafinal) values ('P1',10,@p0,@p1)", Dia(-10), Dia(10));
-            Ambiente.Dados("insert into tabobjectivos (produto,quantidade,datainicial,datafinal) values ('P2',5,@p0,@p1)", Dia(-10), Dia(10));
-            Ambiente.Dados("insert into tabobjectivos (produto,quantidade,datainicial,datafinal) values ('P2',1,@p0,@p1)", Dia(-30), Dia(-11));
-            Ambiente.Dados("insert into movimentos (enviadoecn,cliente,produto,data,hora,quantidade) values ('N','C1','P1',@p0,'10:00:00',4)", Dia(0));
-            Ambiente.Dados("insert into movimentos (enviadoecn,cliente,produto,data,hora,quantidade) values ('N','C2','P1',@p0,'10:00:00',100)", Dia(-11));
-            Ambiente.Dados("insert into movimentos (enviadoecn,cliente,produto,data,hora,quantidade) values ('N','C1','P2',@p0,'10:00:00',1)", Dia(0));
-            Ambiente.Dados("insert into histobjectivos (produto,data,quantidade) values ('P1',@p0,6)", Dia(-3));
-            Ambiente.Dados("insert into histobjectivos (produto,data,quantidade) values ('P1',@p0,50)", Dia(-20));
+            Ambiente.Dados("insert into tabobjectivos (produto,quantidade,datainicial,datafinal) values ('P1',10,@p0,@p1)", Ambiente.Dia(-10), Ambiente.Dia(10));
+            Ambiente.Dados("insert into tabobjectivos (produto,quantidade,datainicial,datafinal) values ('P2',5,@p0,@p1)", Ambiente.Dia(-10), Ambiente.Dia(10));
+            Ambiente.Dados("insert into tabobjectivos (produto,quantidade,datainicial,datafinal) values ('P2',1,@p0,@p1)", Ambiente.Dia(-30), Ambiente.Dia(-11));
+            Ambiente.Dados("insert into movimentos (enviadoecn,cliente,produto,data,hora,quantidade) values ('N','C1','P1',@p0,'10:00:00',4)", Ambiente.Dia(0));
+            Ambiente.Dados("insert into movimentos (enviadoecn,cliente,produto,data,hora,quantidade) values ('N','C2','P1',@p0,'10:00:00',100)", Ambiente.Dia(-11));
+            Ambiente.Dados("insert into movimentos (enviadoecn,cliente,produto,data,hora,quantidade) values ('N','C1','P2',@p0,'10:00:00',1)", Ambiente.Dia(0));
+            Ambiente.Dados("insert into histobjectivos (produto,data,quantidade) values ('P1',@p0,6)", Ambiente.Dia(-3));
+            Ambiente.Dados("insert into histobjectivos (produto,data,quantidade) values ('P1',@p0,50)", Ambiente.Dia(-20));
 
             formObjectivos f = new formObjectivos();
             f.Show();
-            C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(f, "gridObjectivos");
+            C1FlexGrid g = Ambiente.Grelha(f, "gridObjectivos");
             Assert.Equal(3, g.Rows.Count);
-            int p1 = g[1, g.Cols["produto"].Index].ToString() == "P1" ? 1 : 2, p2 = 3 - p1;
-            Assert.Equal(10.0, g[p1, g.Cols["soma"].Index]);
+            int p1 = Ambiente.Celula(g, 1, "produto").ToString() == "P1" ? 1 : 2, p2 = 3 - p1;
+            Assert.Equal(10.0, Ambiente.Celula(g, p1, "soma"));
             Assert.Equal(Color.Green, g.Rows[p1].StyleNew.BackColor);
-            Assert.Equal(1.0, g[p2, g.Cols["soma"].Index]);
+            Assert.Equal(1.0, Ambiente.Celula(g, p2, "soma"));
             Assert.Equal(Color.Red, g.Rows[p2].StyleNew.BackColor);
             Ambiente.Menu(f, "menuFechar");
         }
@@ -101,7 +96,7 @@ namespace MobileEnc.Tests
         {
             formInventarioInsScanner f = Folha();
             Le(f, "P2");
-            C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(f, "gridProdutos");
+            C1FlexGrid g = Ambiente.Grelha(f, "gridProdutos");
             Assert.True(g.Visible);
             Assert.Equal(3, g.Rows.Count);
             Toca(f, g, 1, "Mais");
@@ -121,18 +116,8 @@ namespace MobileEnc.Tests
         /// <summary>A tap on the grid cell of the row and column, through the form's own MouseDown handler.</summary>
         static void Toca(Form f, C1FlexGrid g, int linha, string coluna)
         {
-            int c = g.Cols[coluna].Index;
-            for (int y = 0; y < g.Height; y++)
-                for (int x = 0; x < g.Width; x++)
-                {
-                    HitTestInfo ht = g.HitTest(x, y);
-                    if (ht.Row == linha && ht.Column == c)
-                    {
-                        Ambiente.Chama(f, "gridProdutos_MouseDown", g, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-                        return;
-                    }
-                }
-            throw new InvalidOperationException("cell not shown");
+            Point p = Ambiente.Ponto(g, linha, coluna);
+            Ambiente.Chama(f, "gridProdutos_MouseDown", g, new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using Xunit;
@@ -12,7 +11,7 @@ namespace MobileEnc.Tests
 {
     /// <summary>
     /// What the receipt tests share: the client's current account typed in, the screens opened from
-    /// the menu as a user opens them, taps on grid cells, and every message box answered and kept.
+    /// the menu as a user opens them, and every message box answered and kept.
     /// </summary>
     static class Recibo
     {
@@ -71,9 +70,8 @@ namespace MobileEnc.Tests
             Quando<formPesquisaClientes>(p =>
             {
                 if (escolha != null) escolha(p);
-                Ambiente.Campo<TextBox>(p, "txtPesquisa").Text = cliente;
                 Quando<formRecibos>(f => { accao(f); Ambiente.Menu(f, "menuSair"); });
-                Ambiente.Menu(p, "menuOK");
+                Ambiente.EscolheCliente(p, cliente);
             });
             Abre("butRecibos");
         }
@@ -82,20 +80,7 @@ namespace MobileEnc.Tests
         public static void Abre(string botao)
         {
             falha = null;
-            HashSet<Form> vistas = new HashSet<Form>();
-            Timer t = new Timer();
-            t.Interval = 50;
-            t.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (f.GetType().Name != "MessageBoxForm" || !f.Visible || !vistas.Add(f)) continue;
-                    Mensagens.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-                    bool simNao = (MessageBoxButtons)f.GetType().GetField("msgbox_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f) == MessageBoxButtons.YesNo;
-                    f.DialogResult = simNao ? DialogResult.Yes : DialogResult.OK;
-                }
-            };
-            t.Start();
+            Ambiente.Caixas caixas = new Ambiente.Caixas();
             formMenu menu = new formMenu();
             menu.Show();
             try
@@ -105,7 +90,8 @@ namespace MobileEnc.Tests
             finally
             {
                 vez++;
-                t.Dispose();
+                caixas.Dispose();
+                Mensagens.AddRange(caixas.Textos);
                 menu.Close();
                 menu.Dispose();
             }
@@ -130,30 +116,6 @@ namespace MobileEnc.Tests
                 }
             });
         }
-
-        /// <summary>Types into the grid's open cell editor.</summary>
-        public static void Escreve(C1FlexGrid grid, string texto)
-        {
-            grid.Controls.OfType<TextBox>().Single(t => t.Visible).Text = texto;
-        }
-
-        /// <summary>A tap (left mouse button down) on the cell of the row and named column.</summary>
-        public static void Toca(C1FlexGrid grid, int linha, string coluna)
-        {
-            int c = grid.Cols[coluna].Index;
-            for (int y = 0; y < grid.Height; y += 2)
-                for (int x = 0; x < grid.Width; x += 2)
-                {
-                    HitTestInfo ht = grid.HitTest(x, y);
-                    if (ht.Type == HitTestTypeEnum.Cell && ht.Row == linha && ht.Column == c)
-                    {
-                        typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
-                            .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-                        return;
-                    }
-                }
-            throw new InvalidOperationException("cell not visible: " + linha + "," + coluna);
-        }
     }
 
     public class RecibosTests
@@ -175,10 +137,10 @@ namespace MobileEnc.Tests
             string[] numeros = null;
             Recibo.Recibos("C1", f =>
             {
-                C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(f, "gridRecibos");
-                numeros = Enumerable.Range(1, g.Rows.Count - 1).Select(r => g[r, g.Cols["Numero"].Index].ToString()).ToArray();
+                C1FlexGrid g = Ambiente.Grelha(f, "gridRecibos");
+                numeros = Enumerable.Range(1, g.Rows.Count - 1).Select(r => Ambiente.Celula(g, r, "Numero").ToString()).ToArray();
                 Assert.Equal("Cliente Um", Ambiente.Campo<Label>(f, "lblNomeCliente").Text);
-            }, p => oferecidos = Ambiente.Campo<C1FlexGrid>(p, "gridClientes").Rows.Count - 1);
+            }, p => oferecidos = Ambiente.Grelha(p, "gridClientes").Rows.Count - 1);
             Assert.Equal(2, oferecidos);
             Assert.Equal(new[] { "00000001", "00000002" }, numeros);
         }
@@ -197,10 +159,10 @@ namespace MobileEnc.Tests
             string numero = null;
             Recibo.Recibos("C1", f =>
             {
-                Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                Ambiente.Separador(f, 1);
                 Recibo.Quando<formRecibosIns>(r =>
                 {
-                    documentos = Ambiente.Campo<C1FlexGrid>(r, "gridDocumentos").Rows.Count - 1;
+                    documentos = Ambiente.Grelha(r, "gridDocumentos").Rows.Count - 1;
                     numero = Ambiente.Campo<TextBox>(r, "txtNumero").Text;
                     Ambiente.Campo<esel>(r, "eselPagaComo").m_ctrl.SelectedIndex = 1;
                     Ambiente.Campo<Valor>(r, "evalAtribAntig").Val = 120;
@@ -208,7 +170,7 @@ namespace MobileEnc.Tests
                     Ambiente.Menu(r, "menuGravar");
                 });
                 Ambiente.Menu(f, "menuNovoRecibo");
-                Assert.Equal(2, Ambiente.Campo<C1FlexGrid>(f, "gridRecibos").Rows.Count);
+                Assert.Equal(2, Ambiente.Grelha(f, "gridRecibos").Rows.Count);
             });
             Assert.Equal(3, documentos);
             Assert.Equal("00000001", numero);
@@ -238,20 +200,20 @@ namespace MobileEnc.Tests
             Recibo.Guardado("C2", "REC", "00000005", "2024-03-01", 70, "N", "FAC", "9", "2024-01-15", 70.0);
             Recibo.Recibos("C1", f =>
             {
-                Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                Ambiente.Separador(f, 1);
                 Recibo.Quando<formRecibosIns>(r =>
                 {
-                    C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(r, "gridDocumentos");
+                    C1FlexGrid g = Ambiente.Grelha(r, "gridDocumentos");
                     TextBox numero = Ambiente.Campo<TextBox>(r, "txtNumero");
                     Ambiente.Campo<Button>(r, "butAtribAuto").PerformClick();
-                    Recibo.Toca(g, 1, "Valor");
-                    Recibo.Escreve(g, "-5");
+                    Ambiente.Toca(g, 1, "Valor");
+                    Ambiente.Escreve(g, "-5");
                     Ambiente.Menu(r, "menuGravar");
-                    Recibo.Toca(g, 3, "C");
+                    Ambiente.Toca(g, 3, "C");
                     Ambiente.Menu(r, "menuGravar");
-                    Recibo.Toca(g, 3, "C");
-                    Recibo.Toca(g, 2, "Valor");
-                    Recibo.Escreve(g, "80");
+                    Ambiente.Toca(g, 3, "C");
+                    Ambiente.Toca(g, 2, "Valor");
+                    Ambiente.Escreve(g, "80");
                     numero.Text = "00000005";
                     Ambiente.Menu(r, "menuGravar");
                     numero.Text = "00000006";
@@ -279,7 +241,7 @@ namespace MobileEnc.Tests
             {
                 Recibo.Recibos("C1", f =>
                 {
-                    Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                    Ambiente.Separador(f, 1);
                     Ambiente.Menu(f, "menuImprimeRecibo");
                 });
                 string p = imp.Lido();
@@ -306,10 +268,10 @@ namespace MobileEnc.Tests
             Recibo.Guardado("C1", "REC", "00000002", "2024-03-02", 40, "N", "FAC", "1", "2024-01-10", 40.0);
             Recibo.Recibos("C1", f =>
             {
-                Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
-                Recibo.Toca(Ambiente.Campo<C1FlexGrid>(f, "gridRecibos"), 2, "Numero");
+                Ambiente.Separador(f, 1);
+                Ambiente.Toca(Ambiente.Grelha(f, "gridRecibos"), 2, "Numero");
                 Ambiente.Menu(f, "menuEliminarRecibo");
-                Assert.Equal(2, Ambiente.Campo<C1FlexGrid>(f, "gridRecibos").Rows.Count);
+                Assert.Equal(2, Ambiente.Grelha(f, "gridRecibos").Rows.Count);
             });
             Assert.Equal(new[] { "Confirma a ELIMINAÇÃO do Recibo nº00000002" }, Recibo.Mensagens);
             Assert.Equal("00000001", Ambiente.Dados("select group_concat(numero) from recibos"));
@@ -327,14 +289,14 @@ namespace MobileEnc.Tests
             Recibo.Guardado("C1", "REC", "00000001", "2024-03-01", 20, "S", "FAC", "2", "2024-01-20", 20.0);
             Recibo.Recibos("C1", f =>
             {
-                Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                Ambiente.Separador(f, 1);
                 Ambiente.Menu(f, "menuEliminarRecibo");
             });
             Ambiente.Config("update Configura set eliminarecibos='N'");
             bool activo = true;
             Recibo.Recibos("C1", f =>
             {
-                Ambiente.Campo<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                Ambiente.Separador(f, 1);
                 activo = Ambiente.Campo<MenuItem>(f, "menuEliminarRecibo").Enabled;
             });
             Assert.Equal(new[] { "Não pode eliminar recibos já enviados para o servidor!" }, Recibo.Mensagens);
@@ -356,9 +318,9 @@ namespace MobileEnc.Tests
             {
                 Recibo.Quando<formListaRecibos>(l =>
                 {
-                    C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(l, "gridListaRecibos");
+                    C1FlexGrid g = Ambiente.Grelha(l, "gridListaRecibos");
                     for (int r = 1; r < g.Rows.Count; r++)
-                        linhas.Add(string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}", g[r, g.Cols["Numero"].Index], g[r, g.Cols["Cliente"].Index], g[r, g.Cols["Valor"].Index]));
+                        linhas.Add(string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}", Ambiente.Celula(g, r, "Numero"), Ambiente.Celula(g, r, "Cliente"), Ambiente.Celula(g, r, "Valor")));
                     Ambiente.Menu(l, "menuImprimir");
                     Ambiente.Menu(l, "menuFechar");
                 });
@@ -385,9 +347,9 @@ namespace MobileEnc.Tests
             {
                 Recibo.Quando<formExtratoCliente>(e =>
                 {
-                    C1FlexGrid g = Ambiente.Campo<C1FlexGrid>(e, "gridExtracto");
+                    C1FlexGrid g = Ambiente.Grelha(e, "gridExtracto");
                     for (int r = 1; r < g.Rows.Count; r++)
-                        linhas.Add(string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}", g[r, g.Cols["tipo"].Index], g[r, g.Cols["numero"].Index], g[r, g.Cols["saldodoc"].Index]));
+                        linhas.Add(string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}", Ambiente.Celula(g, r, "tipo"), Ambiente.Celula(g, r, "numero"), Ambiente.Celula(g, r, "saldodoc")));
                     Ambiente.Menu(e, "menuFechar");
                 });
                 Ambiente.Menu(f, "menuExtrato");
