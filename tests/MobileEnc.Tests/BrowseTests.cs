@@ -8,25 +8,37 @@ namespace MobileEnc.Tests
 {
     public class BrowseTests
     {
-        /// <summary>Job 29: a column width changed in the receipt list is saved by Fechar and back when the list opens again.</summary>
+        /// <summary>
+        /// Job 29: the receipt list's "Data" column dragged 30 pixels wider by its caption's right
+        /// border is saved in ColsWidths by Fechar and has that width when the list opens again.
+        /// </summary>
         [Fact]
-        public void LargurasGuardadasAoFecharERepostasAoAbrir()
+        public void LarguraArrastadaGuardadaAoFecharERepostaAoAbrir()
         {
             Ambiente.NovaBase();
-            int largura = 0;
+            int antes = 0, depois = 0;
             Recibo.Quando<formListaRecibos>(l =>
             {
-                Ambiente.Grelha(l, "gridListaRecibos").Cols["Cliente"].Width = 97;
+                C1FlexGrid g = Ambiente.Grelha(l, "gridListaRecibos");
+                int col = g.Cols["Data"].Index, borda = 0;
+                antes = g.Cols[col].Width;
+                for (int x = 0; x < g.Width; x++)
+                    if (g.HitTest(x, 5).Column == col) borda = x + 1;
+                Ambiente.Chama(g, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, borda, 5, 0));
+                Ambiente.Chama(g, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, borda + 30, 5, 0));
+                Ambiente.Chama(g, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, borda + 30, 5, 0));
                 Ambiente.Menu(l, "menuFechar");
             });
             Recibo.Abre("butListaRecibos");
+            Assert.Equal(antes + 30, Convert.ToInt32(Ambiente.Config(
+                "select largura from ColsWidths where grid='gridListaRecibos' and coluna='Data'")));
             Recibo.Quando<formListaRecibos>(l =>
             {
-                largura = Ambiente.Grelha(l, "gridListaRecibos").Cols["Cliente"].Width;
+                depois = Ambiente.Grelha(l, "gridListaRecibos").Cols["Data"].Width;
                 Ambiente.Menu(l, "menuFechar");
             });
             Recibo.Abre("butListaRecibos");
-            Assert.Equal(97, largura);
+            Assert.Equal(antes + 30, depois);
         }
 
         /// <summary>
