@@ -284,7 +284,7 @@ namespace MobileEnc
                                         ii.Append("Um Milhão ");
                                         milhao = 1;
                                     }
-                                    else if (((i == 5) && (Res.Substring(0, 5) == "     ")) || Res.Substring(3,3) == "001")
+                                    else if ((i == 5) && ((Res.Substring(0, 5) == "     ") || Res.Substring(3,3) == "001"))
                                     {
                                         ii.Append("Mil ");
                                         milhao = 1;

@@ -147,7 +147,7 @@ namespace MobileEnc
             // Only changes not made by the keypad code reach the buffer.
             if (!interno)
             {
-                sb_valor.Remove(0, sb_valor.Length - 1);
+                sb_valor.Remove(0, sb_valor.Length);
                 sb_valor.Append(valor1.Val.ToString());
             }
         }
@@ -160,8 +160,9 @@ namespace MobileEnc
         public void showValor(double valor, int row, int col)
 
         {
-            // Starts again from "0": 12.5 becomes "012.5", which still parses as 12.5.
-            sb_valor = new System.Text.StringBuilder("0");
+            // Starts again from the value alone: 12.5 becomes "12.5" and -3 becomes "-3", both
+            // parseable, and 0 becomes "0".
+            sb_valor = new System.Text.StringBuilder();
             interno = true;
             m_col = col;
             m_row = row;
@@ -175,11 +176,16 @@ namespace MobileEnc
             interno = true;
             int i = listView1.SelectedIndices[0];
             string tmp = listView1.Items[i].Text;
-            // A second decimal point is ignored.
+            // The point key types the culture's decimal separator, the one Convert.ToDouble reads;
+            // a second one is ignored.
             if (tmp == ".")
             {
-                if (sb_valor.ToString().IndexOf(".") >= 0)
+                tmp = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                if (sb_valor.ToString().IndexOf(tmp) >= 0)
+                {
+                    interno = false;
                     return;
+                }
             }
             sb_valor.Append(tmp);
             // Example: from "0", keys 7, "." and 5 give "07", "07." and "07.5", shown as 7.5 with
@@ -197,10 +203,12 @@ namespace MobileEnc
                 // On an empty buffer Remove throws; the catch swallows it, so interno is still
                 // reset below.
                 sb_valor.Remove(sb_valor.Length - 1, 1);
-                // Backspacing past the last character shows 0 instead of parsing an empty string.
+                // Backspacing past the last character shows 0 instead of parsing an empty string,
+                // and starts the buffer again from "0" so a decimal point typed next still parses.
                 if (sb_valor.Length == 0)
                 {
                     valor1.Val = 0;
+                    sb_valor.Append("0");
                 }
                 else
                 {
@@ -218,8 +226,9 @@ namespace MobileEnc
             interno = true;
             try
             {
-                // Leaves the buffer empty, not "0"; butOK treats empty as 0.
-                sb_valor.Remove(0, sb_valor.Length);
+                // Starts the buffer again from "0", as a new keypad does, so a decimal point
+                // typed next still parses.
+                sb_valor = new System.Text.StringBuilder("0");
                 valor1.Val = 0;
             }
             catch { }

@@ -121,6 +121,9 @@ namespace MobileEnc
                     cmd.CommandText = "delete from Visitas Where numregisto=@numregisto ";
                     cmd.Parameters.Add("@numregisto", SqlDbType.Int).Value = numReg;
                     cmd.ExecuteNonQuery();
+                    cmd.Dispose();
+                    cn.Close();
+                    cn.Dispose();
 
                     // Reloads from the database so the grid matches the table after the delete,
                     // rather than removing the row by hand.

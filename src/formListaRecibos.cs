@@ -197,6 +197,8 @@ namespace MobileEnc
 
         private void ImprimeLista_MZ320()
         {
+            SqlCeConnection cn = new SqlCeConnection(MainMod.ConnStrDB());
+            SerialPort COM = new SerialPort();
             try
             {
 
@@ -205,7 +207,6 @@ namespace MobileEnc
                 // lines and as the right edge for amounts.
                 int C = 47;
 
-                SqlCeConnection cn = new SqlCeConnection(MainMod.ConnStrDB());
                 cn.Open();
 
 
@@ -218,7 +219,6 @@ namespace MobileEnc
                 // ABERTURA DA PORTA SERIE
                 // ========================
 
-                SerialPort COM = new SerialPort();
                 COM.PortName = MainMod.printer_comport;
                 COM.Parity = Parity.None;
                 COM.StopBits = StopBits.One;
@@ -324,15 +324,20 @@ namespace MobileEnc
                 da.Dispose();
                 cmd.Dispose();
 
+                // The receipts go out before bold is turned on, and the rule and total before it
+                // is turned off, so only the total block prints bold.
+                DOC1.SendToPrinter(COM);
+                L = 0;
 
                 COM.Write("! U1 SETBOLD 2\r");        
 
                 DOC1.L(L, 0, new String('=', C)); L = L + 1;
                 DOC1.L(L, 18, "TOTAL :");
                 DOC1.R(L, C, total.ToString(MainMod.Config_Format_DecimaisGeral));
+                DOC1.SendToPrinter(COM);
+                // The footer below starts the new buffer, one blank line after the total.
+                L = -1;
 
-                // Bold is turned off before the footer, but the total line is still in the buffer
-                // and is only sent at the final send.
                 COM.Write("! U1 SETBOLD 0\r");
 
                 L = L + 2;
@@ -356,7 +361,9 @@ namespace MobileEnc
             catch (Exception)
             {
                 // Any failure, whether opening the port, reading data or writing, shows this
-                // single message; the port and connection may then be left open.
+                // single message; the port and connection are closed first.
+                COM.Close();
+                cn.Close();
                 MessageBox.Show(string.Format("Ocorreu um erro ao tentar imprimir o documento!"), "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }
         }

@@ -164,6 +164,7 @@ namespace MobileEnc
             catch
             {
                 Cursor.Current = Cursors.Default;
+                conn.Close();
                 this.Close();
 
             }
@@ -201,7 +202,7 @@ namespace MobileEnc
 
                 if (tabControl1.SelectedIndex == 0) // cliente
                 {
-                    if (m_cliente.Codigo.Length > 0)
+                    if (m_cliente.Codigo != null && m_cliente.Codigo.Length > 0)
                     {
                         m_cliente.LoadCliente(m_cliente.Codigo);
                         m_cliente.ShowFicha(gridCliente);
@@ -399,6 +400,7 @@ namespace MobileEnc
         // Antigo recibo... só imprime um Recibo!
         private void ImprimeRecibo_MZ320()
         {
+            System.IO.Ports.SerialPort comPort = new System.IO.Ports.SerialPort();
             try
             {
                 // iCol counts printed lines in the current buffer, not columns. It is reset after
@@ -414,7 +416,6 @@ namespace MobileEnc
                 string observacoes = m_gridRecibos.GetValorColuna("observacoes", -1).ToString().Trim();
 
                 // IMprimir
-                System.IO.Ports.SerialPort comPort = new System.IO.Ports.SerialPort();
                 comPort.PortName = MainMod.printer_comport;
                 comPort.Parity = System.IO.Ports.Parity.None;
                 comPort.StopBits = System.IO.Ports.StopBits.One;
@@ -603,8 +604,15 @@ namespace MobileEnc
                 da.Dispose();
                 sqlselect.Dispose();
 
+                // The documents go out before bold is turned on, and the rule before it is turned
+                // off, so only the rule prints bold.
+                rPrin.SendToPrinter(comPort);
+                iCol = 0;
                 comPort.Write("! U1 SETBOLD 2\r");
                 rPrin.L(iCol, 0, new string('=', iMaxCol));
+                rPrin.SendToPrinter(comPort);
+                // The lines below start the new buffer, right after the rule.
+                iCol = -1;
                 comPort.Write("! U1 SETBOLD 0\r");
 
                 // Observações
@@ -628,6 +636,8 @@ namespace MobileEnc
             }
             catch
             {
+                // The port is closed so the next print can open it again.
+                comPort.Close();
                 MessageBox.Show(string.Format("Ocorreu um erro ao tentar imprimir o documento!"), "Atenção",
                 MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }

@@ -316,6 +316,7 @@ namespace MobileEnc
           {
           MessageBox.Show( "Já existe este número de recibo!", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2 );
           txtNumero.Focus();
+          command.Dispose();
           return;
           }
         }
@@ -612,6 +613,7 @@ namespace MobileEnc
         {
         MessageBox.Show( "O valor não pode ser negativo!", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2 );
         m_gridDocumentos.SetValorColuna( "Valor", 0, e.Row );
+        v_valor = 0;
         }
 
       if ( v_valor > v_saldodoc )

@@ -137,6 +137,21 @@ namespace MobileEnc.Tests
             }
         }
 
+        /// <summary>How many files this process holds open whose path ends with the name given.</summary>
+        public static int Abertos(string nome)
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo("find", "/proc/" + System.Diagnostics.Process.GetCurrentProcess().Id + "/fd -lname *" + nome);
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.EnvironmentVariables.Remove("LD_PRELOAD");
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                string saida = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return saida.Split('\n').Count(l => l.Length > 0);
+            }
+        }
+
         /// <summary>Calls a form's own private handler or method by name.</summary>
         public static object Chama(object alvo, string metodo, params object[] args)
         {

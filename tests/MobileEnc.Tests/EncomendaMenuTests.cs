@@ -298,20 +298,23 @@ namespace MobileEnc.Tests
                 Ambiente.Menu(f, "menuRegistaVisita");
             }
             Assert.Equal("2", Valor("select count(*) from visitas where vendedor='01' and cliente='C1' and data=@p0 and enviadoecn='N'", DateTime.Today.ToString("yyyy-MM-dd")));
-            int listadas = 0, restam = 0;
+            int listadas = 0, restam = 0, abertos = -1;
             Ambiente.QuandoAbrir<formHistoricoVisitas>(h =>
             {
                 C1FlexGrid g = Ambiente.Grelha(h, "gridVisitas");
                 listadas = g.Rows.Count - 1;
                 g.Row = 1;
+                int antes = Ambiente.Abertos("MobileEnc.sdf");
                 using (new Ambiente.Caixas(DialogResult.Yes))
                     Ambiente.Chama(h, "menuEliminar_Click", null, EventArgs.Empty);
+                abertos = Ambiente.Abertos("MobileEnc.sdf") - antes;
                 restam = g.Rows.Count - 1;
                 Ambiente.Chama(h, "menuFechar_Click", null, EventArgs.Empty);
             });
             Ambiente.Menu(f, "menuHistoricoVisitas");
             Assert.Equal(2, listadas);
             Assert.Equal(1, restam);
+            Assert.Equal(0, abertos);
             Assert.Equal("1", Valor("select count(*) from visitas where vendedor='01'"));
             Ambiente.Fecha(f);
         }

@@ -254,6 +254,8 @@ namespace MobileEnc.Tests
                 Assert.Contains("10-01-2024", p);
                 Assert.Contains(23.45.ToString(MainMod.Config_Format_DecimaisGeral), p);
             }
+            // A one in the units or the cents is "Um", also when the thousands read "Mil".
+            Assert.Equal("Um Milhão Mil Um Euros e Um Cêntimo", Funcoes.extenso(1001001.01, "EUROS", "M"));
         }
 
         /// <summary>Job 22: "Eliminar Recibo" deletes the tapped receipt and gives its values back to the documents.</summary>
