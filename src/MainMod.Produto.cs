@@ -411,7 +411,9 @@ namespace MobileEnc
                     s = promprecovenda.ToString("N") + "€" + "  Desc:" + promdesconto1.ToString() + "%";
                 if (promdesconto1 != 0 && promdesconto2 != 0 && promdesconto3 == 0)
                     s = promprecovenda.ToString("N") + "€" + "  Desc: " + promdesconto1.ToString() + "%+" + promdesconto2.ToString() + "%";
-                if (promdesconto1 != 0 && promdesconto2 != 0 && promdesconto3 != 0)
+                // All three discounts set, or any other mix such as a zero first discount with a
+                // later one set, list all three.
+                if (s.Length == 0)
                     s = promprecovenda.ToString("N") + "€" + "  Desc: " + promdesconto1.ToString() + "%+" + promdesconto2.ToString() + "%+" + promdesconto3.ToString() + "%";
 
 

@@ -564,6 +564,7 @@ namespace MobileEnc
 			}
 			catch
 			{}
+			cmdinsert.Dispose();
 
 			// limpa vars
 			evalPreco.Val=0;
@@ -598,6 +599,7 @@ namespace MobileEnc
 				cmddeletelin.CommandText="delete from concorrencia where numregisto=@numregisto ";
 				cmddeletelin.Parameters.Add("@numregisto",System.Data.SqlDbType.BigInt).Value = numregisto;
 				cmddeletelin.ExecuteNonQuery();
+				cmddeletelin.Dispose();
 				
 				// remolve a linha
 				m_gridHistorico.EliminaLinha(gridHistorico.Row);
@@ -619,6 +621,7 @@ namespace MobileEnc
 				cmddeletelin.CommandText="delete from ConcorrenciaObs where numregisto=@numregisto ";
 				cmddeletelin.Parameters.Add("@numregisto",System.Data.SqlDbType.BigInt).Value = numregisto;
 				cmddeletelin.ExecuteNonQuery();
+				cmddeletelin.Dispose();
 
 				m_gridObservacoes.EliminaLinha(gridObservacoes.Row);
 
@@ -643,6 +646,7 @@ namespace MobileEnc
 				cmddeletelin.CommandText="delete from ConcorrenciaConc where numregisto=@numregisto ";
 				cmddeletelin.Parameters.Add("@numregisto",System.Data.SqlDbType.BigInt).Value = numregisto;
 				cmddeletelin.ExecuteNonQuery();
+				cmddeletelin.Dispose();
 
 				m_gridConcorrentes.EliminaLinha(gridConcorrentes.Row);
 

@@ -2571,6 +2571,8 @@ namespace MobileEnc
 		
 		private void ImprimeEmcomenda_MZ320(string cliente)
 		{
+			SerialPort COM = new SerialPort();
+			SqlCeDataReader dr = null;
 			try
 			{
 				
@@ -2584,7 +2586,6 @@ namespace MobileEnc
 				cmd.Connection=conn ;
 				cmd.Parameters.Add("@cliente",System.Data.SqlDbType.NChar,10).Value=cliente;
 
-			    SerialPort COM = new SerialPort();
 				COM.PortName = MainMod.printer_comport;
 				COM.Parity = Parity.None;
 				COM.StopBits = StopBits.One;
@@ -2594,7 +2595,7 @@ namespace MobileEnc
 				
 				COM.Open();
 
-				SqlCeDataReader dr = cmd.ExecuteReader();
+				dr = cmd.ExecuteReader();
 				// With no lines for the client, nothing is sent to the printer beyond opening and
 				// closing the port.
 				if( dr.Read() )
@@ -2794,6 +2795,10 @@ namespace MobileEnc
 			}
 			catch (System.Exception ex)
 			{
+				// The reader and the port are closed so the next print can open the port again.
+				if (dr != null)
+					dr.Close();
+				COM.Close();
 				MessageBox.Show(string.Format("Ocorreu um erro ao tentar imprimir o documento!"),
 	                     "Atenção",MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 			}

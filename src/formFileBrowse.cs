@@ -209,10 +209,9 @@ namespace MobileEnc
         }
 
 		/// <summary>
-		/// Recurses depth-first. Under each subfolder node, its own subfolders are added before its
+		/// Recurses depth-first. Under each folder node, its own subfolders are added before its
 		/// matching files; files at the root are added by ShowBrowse. Any exception, such as a
-		/// folder that can't be read, ends the listing of the rest of that level without telling
-		/// the user.
+		/// folder that can't be read, ends the listing of that folder without telling the user.
 		/// </summary>
 		private void ExamineDir(string strDir, TreeNode node)
 		{
@@ -227,23 +226,23 @@ namespace MobileEnc
 					dirNode.SelectedImageIndex = (int)IMAGEM.FOLDER_OPEN;
 					dirNode.Tag = dir;
 					ExamineDir(dir, dirNode);
-					//apanha os ficheiros
-					if (showfiles)
+				}
+				//apanha os ficheiros
+				if (showfiles)
+				{
+					string[] rootDirs = Directory.GetFiles(strDir,filespatt);
+					foreach (string rootDir in rootDirs) 
 					{
-						string[] rootDirs = Directory.GetFiles(dir,filespatt);
-						foreach (string rootDir in rootDirs) 
+						TreeNode tn = new TreeNode();
+						FileInfo dinfo = new FileInfo(rootDir);
+						if ((dinfo.Attributes & FileAttributes.Archive) == FileAttributes.Archive)
 						{
-							TreeNode tn = new TreeNode();
-							FileInfo dinfo = new FileInfo(rootDir);
-							if ((dinfo.Attributes & FileAttributes.Archive) == FileAttributes.Archive)
-							{
-								tn.ImageIndex = (int)IMAGEM.DOCSELECT;
-								tn.SelectedImageIndex = (int)IMAGEM.DOCSELECT;
-							}
-							tn.Tag = rootDir;
-							tn.Text = Path.GetFileName(rootDir);
-							dirNode.Nodes.Add(tn);
+							tn.ImageIndex = (int)IMAGEM.DOCSELECT;
+							tn.SelectedImageIndex = (int)IMAGEM.DOCSELECT;
 						}
+						tn.Tag = rootDir;
+						tn.Text = Path.GetFileName(rootDir);
+						node.Nodes.Add(tn);
 					}
 				}
 			}

@@ -94,8 +94,8 @@ namespace MobileEnc
             string datai;
             string dataf;
             SqlCeCommand ccm2;
-            int soma2;
-            int soma1;
+            double soma2;
+            double soma1;
             // The connection stays open through this loop because each history lookup reuses it.
             foreach (DataRow dr in dt.Rows)
             {
@@ -112,10 +112,10 @@ namespace MobileEnc
                 ccm2.Parameters.Add("@datafim", SqlDbType.NChar, 10).Value = dataf;
                 ccm2.Parameters.Add("@produto", SqlDbType.NChar, 15).Value = prod;
                 // SQL sum over no matching rows yields null rather than zero.
-                soma2 = MainMod.drint(ccm2.ExecuteScalar());
+                soma2 = MainMod.drdouble(ccm2.ExecuteScalar());
 
                 // Soma is null here for targets without current movements.
-                soma1 = MainMod.drint(dr["soma"]);
+                soma1 = MainMod.drdouble(dr["soma"]);
                 // Reached quantity is current plus history, e.g. 12 from movements and 30 from
                 // history gives 42.
                 soma1 = soma1 + soma2;

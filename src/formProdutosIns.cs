@@ -525,7 +525,7 @@ namespace MobileEnc
 
 		private void menuGravar_Click(object sender, System.EventArgs e)
 		{
-			string cod=txtCodigo.Text;
+			string cod=txtCodigo.Text.Trim();
 			// A blank or whitespace-only code is replaced by a generated one, which already passed
 			// the existence check; a typed code must be checked here instead.
 			if (cod.Trim().Length==0)
@@ -600,10 +600,16 @@ namespace MobileEnc
 			sqle.Parameters.Add("@ValorImposto",SqlDbType.Money).Value=evalImposto.Val;
 
 			sqle.CommandText=sSql.ToString();
-			// Nothing catches a failure here: an exception leaves the connection open and the
-			// dialog result unset.
-			sqle.ExecuteNonQuery();
-			conn.Close();
+			// Nothing catches a failure here: an exception leaves the dialog result unset, and
+			// the connection is closed either way.
+			try
+			{
+				sqle.ExecuteNonQuery();
+			}
+			finally
+			{
+				conn.Close();
+			}
 			// Setting DialogResult closes a modal form, so OK is reported only after the row was
 			// written.
 			this.DialogResult=System.Windows.Forms.DialogResult.OK;
@@ -679,6 +685,8 @@ namespace MobileEnc
 			}
 			eselUnidade.Lista=sSql.ToString();
 			sqldr.Close();
+			sqle.Dispose();
+			conn.Close();
 		}
 
 		private void tabPage1_Click(object sender, System.EventArgs e)
@@ -700,8 +708,7 @@ namespace MobileEnc
 			cmd2.Connection=conn;
 			cmd2.CommandText="Select Codigo from Produtos where codigo=@codigo ";
 		
-			// The code is trimmed before lookup, but menuGravar inserts the untrimmed text, so the
-			// value checked and the value stored can differ by surrounding spaces.
+			// The code is trimmed before lookup, as menuGravar trims the code it stores.
 			cmd2.Parameters.Add("@codigo",SqlDbType.NChar,15).Value=cod.Trim();
 
 			SqlCeDataReader dr=cmd2.ExecuteReader();

@@ -359,10 +359,11 @@ namespace MobileEnc
                     if (returninfo == 1)
                     {
                         //Alterar o estado para enviado
-                        cmd.CommandText = "Update Visitas set EnviadoECN='S' where numregisto=@numregisto";
-                        cmd.Parameters.Clear();
-                        cmd.Parameters.Add("@numregisto", SqlDbType.Int).Value = codinterno;
-                        cmd.ExecuteNonQuery();
+                        // Its own command, so the reader still open on cmd is left alone.
+                        SqlCeCommand cmdvisita = new SqlCeCommand("Update Visitas set EnviadoECN='S' where numregisto=@numregisto", conn);
+                        cmdvisita.Parameters.Add("@numregisto", SqlDbType.Int).Value = codinterno;
+                        cmdvisita.ExecuteNonQuery();
+                        cmdvisita.Dispose();
                     }
                 }
                 //Fechar
@@ -614,6 +615,9 @@ namespace MobileEnc
                     //Apagar a porque já foi exportada
                     SqlCeCommand cmdsqlce = new SqlCeCommand();
                     cmdsqlce.Connection = conn;
+                    // The history rows are written inside the local transaction too, so a failed
+                    // export leaves no history behind to be added again by the next one.
+                    cmdsqlce.Transaction = trans;
 
                     //Criar os registos para historico se opção do ficheiro de configuração estiver >0
                     if (MainMod.DiasHistObjectivos > 0)
@@ -664,15 +668,15 @@ namespace MobileEnc
                         cmdsql.Parameters.Add("@preco", SqlDbType.Money).Value = r["preco"];
                         cmdsql.Parameters.Add("@observa", SqlDbType.VarChar, 50).Value = r["observa"].ToString().Trim();
                         cmdsql.Parameters.Add("@guid", SqlDbType.VarChar, 40).Value = r["guid"].ToString().Trim();
-                        // A failing competition price or visit insert is skipped so the export
-                        // goes on. The local table is still emptied afterwards, so a skipped row
-                        // is not kept.
+                        // A failing competition price or visit insert fails the export, so both
+                        // sides are rolled back and the local row is kept for the next one.
                         try
                         {
                             cmdsql.ExecuteNonQuery();
                         }
                         catch
                         {
+                            throw;
                         }
                     }
                     //Apagar a porque já foi exportada
@@ -709,6 +713,7 @@ namespace MobileEnc
                         }
                         catch
                         {
+                            throw;
                         }
                     }
                     //Apagar a porque já foi exportada
@@ -924,9 +929,10 @@ namespace MobileEnc
                     xcmd2.CommandText = "update Configura set ultimaexportacao=@ultimaexportacao";
                     xcmd2.Parameters.Add("@ultimaexportacao", SqlDbType.NChar, 30).Value = now.ToString();
                     xcmd2.ExecuteNonQuery();
-                    // The local transaction commits before the server one.
-                    trans.Commit();
+                    // The server transaction commits before the local one, so a failed server
+                    // commit rolls the local one back and keeps the movements for the next export.
                     transsql.Commit();
+                    trans.Commit();
                     xcmd2.Dispose();
                     xconn2.Close();
                     xconn2.Dispose();
@@ -935,7 +941,10 @@ namespace MobileEnc
                 }
                 catch (Exception ex)
                 {
-                    transsql.Rollback();
+                    // A server transaction that has completed, committed or ended by the server,
+                    // has no connection left and can't be rolled back.
+                    if (transsql.Connection != null)
+                        transsql.Rollback();
                     trans.Rollback();
                     Cursor.Current = Cursors.Default;
                     MessageBox.Show(ex.Message, "ERRO", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);

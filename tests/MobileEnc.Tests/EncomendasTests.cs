@@ -492,8 +492,10 @@ namespace MobileEnc.Tests
         {
             formEncomendas f = Abre();
             List<string> msg = null;
+            int antes = Ambiente.Abertos("MobileEnc.sdf"), abertos = -1;
             Ambiente.QuandoAbrir<formProdutosIns>(p =>
             {
+                abertos = Ambiente.Abertos("MobileEnc.sdf") - antes;
                 Ambiente.Campo<TextBox>(p, "txtCodigo").Text = "P1";
                 using (Ambiente.Caixas caixas = new Ambiente.Caixas(DialogResult.OK))
                 {
@@ -507,6 +509,7 @@ namespace MobileEnc.Tests
                 Ambiente.Chama(p, "menuGravar_Click", null, EventArgs.Empty);
             });
             Ambiente.Menu(f, "menuCriaProduto");
+            Assert.Equal(0, abertos);
             Assert.Equal("Já existe este código!", msg[0]);
             DataTable t = Ambiente.Tabela("select descricao,grupo,precovenda2,paracriar from produtos where codigo='P7'");
             Assert.Equal(new object[] { "Alicate", "Ferramentas", 7.25, 1 }, t.Rows[0].ItemArray);

@@ -179,16 +179,24 @@ namespace MobileEnc.Tests
             }
         }
 
-        /// <summary>Job 27: the central server refuses a receipt it already holds; both sides are rolled back.</summary>
-        [Fact]
-        public void FalhaNoCentralDesfazOsDoisLados()
+        /// <summary>
+        /// Job 27: the central server refuses a receipt, a competitor price or a visit it already holds; both sides
+        /// are rolled back.
+        /// </summary>
+        [Theory]
+        [InlineData("create table PDA_Recibos (enviadoecn varchar(1), vendedor varchar(2), cliente varchar(10), rectipo varchar(3), recnumero varchar(8), recdata varchar(10), doctipo varchar(3), docnumero varchar(8), docdata varchar(10), docvalor money, pagacomo varchar(1), creditotipo varchar(3), creditonumero varchar(8), creditodata varchar(10), unique (rectipo, recnumero, doctipo, docnumero));" +
+            "insert into PDA_Recibos (rectipo,recnumero,doctipo,docnumero) values ('REC','1','FT','7')")]
+        [InlineData("create table PDA_concorrencia (vendedor varchar(2), data varchar(10), produto varchar(15), concorrente varchar(50), preco money, observa varchar(50), guid varchar(40) unique, utilizador varchar(2), datasys datetime);" +
+            "insert into PDA_concorrencia (guid) values ('c1')")]
+        [InlineData("create table PDA_visitas (vendedor varchar(2), cliente varchar(10), data varchar(10), hora varchar(5), utilizador varchar(2), datasys datetime, unique (cliente, hora));" +
+            "insert into PDA_visitas (cliente,hora) values ('C1','09:30')")]
+        public void FalhaNoCentralDesfazOsDoisLados(string jaGuardado)
         {
             string central = Path.Combine(Path.GetTempPath(), "mobileenc-central-" + Guid.NewGuid().ToString("N") + ".db");
             using (SqlCeConnection conn = new SqlCeConnection("Data Source=" + central))
             {
                 conn.Open();
-                new SqlCeCommand("create table PDA_Recibos (enviadoecn varchar(1), vendedor varchar(2), cliente varchar(10), rectipo varchar(3), recnumero varchar(8), recdata varchar(10), doctipo varchar(3), docnumero varchar(8), docdata varchar(10), docvalor money, pagacomo varchar(1), creditotipo varchar(3), creditonumero varchar(8), creditodata varchar(10), unique (rectipo, recnumero, doctipo, docnumero));" +
-                    "insert into PDA_Recibos (rectipo,recnumero,doctipo,docnumero) values ('REC','1','FT','7')", conn).ExecuteNonQuery();
+                new SqlCeCommand(jaGuardado, conn).ExecuteNonQuery();
             }
             using (Substituto sql = Substituto.SQL(central))
             {
@@ -204,7 +212,7 @@ namespace MobileEnc.Tests
                 }
 
                 Assert.Equal(0, Convert.ToInt32(sql.Valor("select count(*) from PDA_Encomendas")));
-                Assert.Equal(0, Convert.ToInt32(sql.Valor("select count(*) from PDA_visitas")));
+                Assert.Equal(0, Convert.ToInt32(sql.Valor("select count(*) from PDA_visitas where vendedor is not null")));
                 Assert.Equal(2, Convert.ToInt32(Ambiente.Dados("select count(*) from movimentos")));
                 Assert.Equal(1, Convert.ToInt32(Ambiente.Dados("select count(*) from visitas")));
                 Assert.Equal(1, Convert.ToInt32(Ambiente.Dados("select count(*) from concorrencia")));
