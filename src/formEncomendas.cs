@@ -40,7 +40,7 @@ namespace MobileEnc
         private System.Windows.Forms.TabPage tabEncomenda;
         private System.Windows.Forms.TabPage tabCliente;
         private System.Windows.Forms.TabPage tabProduto;
-        private System.Windows.Forms.MenuItem Fechar;
+        private System.Windows.Forms.MenuItem menuOpcoes;
         private System.Windows.Forms.MenuItem menuFechar;
         private C1.Win.C1FlexGrid.C1FlexGrid gridProdutos;
         private System.Windows.Forms.TabControl tabPesq;
@@ -90,7 +90,7 @@ namespace MobileEnc
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(formEncomendas));
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
-            this.Fechar = new System.Windows.Forms.MenuItem();
+            this.menuOpcoes = new System.Windows.Forms.MenuItem();
             this.menuRegistaVisita = new System.Windows.Forms.MenuItem();
             this.menuHistoricoVisitas = new System.Windows.Forms.MenuItem();
             this.menuPrecosConcorrencia = new System.Windows.Forms.MenuItem();
@@ -141,26 +141,26 @@ namespace MobileEnc
             // 
             // mainMenu1
             // 
-            this.mainMenu1.MenuItems.Add(this.Fechar);
+            this.mainMenu1.MenuItems.Add(this.menuOpcoes);
             this.mainMenu1.MenuItems.Add(this.menuFechar);
             // 
-            // Fechar
+            // menuOpcoes
             // 
-            this.Fechar.MenuItems.Add(this.menuRegistaVisita);
-            this.Fechar.MenuItems.Add(this.menuHistoricoVisitas);
-            this.Fechar.MenuItems.Add(this.menuPrecosConcorrencia);
-            this.Fechar.MenuItems.Add(this.menuVerEnviadasECN);
-            this.Fechar.MenuItems.Add(this.menuExtratoCliente);
-            this.Fechar.MenuItems.Add(this.menuExtratoProduto);
-            this.Fechar.MenuItems.Add(this.menuImprimirEncomenda);
-            this.Fechar.MenuItems.Add(this.menuEliminarEncomenda);
-            this.Fechar.MenuItems.Add(this.menuDataEntrega);
-            this.Fechar.MenuItems.Add(this.menuObsGeral);
-            this.Fechar.MenuItems.Add(this.menuObsLinha);
-            this.Fechar.MenuItems.Add(this.menuTotaisEncomenda);
-            this.Fechar.MenuItems.Add(this.menuInsScanner);
-            this.Fechar.MenuItems.Add(this.menuCriaProduto);
-            this.Fechar.Text = "Opções";
+            this.menuOpcoes.MenuItems.Add(this.menuRegistaVisita);
+            this.menuOpcoes.MenuItems.Add(this.menuHistoricoVisitas);
+            this.menuOpcoes.MenuItems.Add(this.menuPrecosConcorrencia);
+            this.menuOpcoes.MenuItems.Add(this.menuVerEnviadasECN);
+            this.menuOpcoes.MenuItems.Add(this.menuExtratoCliente);
+            this.menuOpcoes.MenuItems.Add(this.menuExtratoProduto);
+            this.menuOpcoes.MenuItems.Add(this.menuImprimirEncomenda);
+            this.menuOpcoes.MenuItems.Add(this.menuEliminarEncomenda);
+            this.menuOpcoes.MenuItems.Add(this.menuDataEntrega);
+            this.menuOpcoes.MenuItems.Add(this.menuObsGeral);
+            this.menuOpcoes.MenuItems.Add(this.menuObsLinha);
+            this.menuOpcoes.MenuItems.Add(this.menuTotaisEncomenda);
+            this.menuOpcoes.MenuItems.Add(this.menuInsScanner);
+            this.menuOpcoes.MenuItems.Add(this.menuCriaProduto);
+            this.menuOpcoes.Text = "Opções";
             // 
             // menuRegistaVisita
             // 
@@ -732,12 +732,12 @@ namespace MobileEnc
 			gridProdutos.Cols["Unidade"].Style.BackColor = Color.Silver;
 			m_gridProdutos.ReadColsWidths(MainMod.ConnStrDBConfig(),"gridencomendasprodutos");
 			gridProdutos.Cols["Quantidade"].AllowSorting=false;
-			bool b1=false;
-			bool b2=false;
+			bool precoEditavel=false;
+			bool descontoEditavel=false;
 			// Price and discount columns become editable only when the matching configuration
 			// value is exactly "S".
-			if (MainMod.Config_AlteraPrecos == "S") b1=true;
-			if (MainMod.Config_AlteraDescontos == "S") b2=true;
+			if (MainMod.Config_AlteraPrecos == "S") precoEditavel=true;
+			if (MainMod.Config_AlteraDescontos == "S") descontoEditavel=true;
 
 			m_gridEncomenda.CriaColuna("+", "Mais","C",20,typeof(String),"", false , true , false,"",false);
 			m_gridEncomenda.CriaColuna("-", "Menos","C",20,typeof(String),"", false , true , false,"",false);
@@ -745,11 +745,11 @@ namespace MobileEnc
 			m_gridEncomenda.CriaColuna("", "UnidadePos","L",17,typeof(int),"", false , false , false,"",false);
 			m_gridEncomenda.CriaColuna("Qty","Quantidade","R",40,typeof(Double),"", false , true , false,"",true);
 			m_gridEncomenda.CriaColuna("Descrição","Descricao","L",300,typeof(String),"", false , true , false,"",false);
-			m_gridEncomenda.CriaColuna("Preço","Preco","R",50,typeof(Double), MainMod.Config_Format_DecimaisPreco , false , true , false,"", b1);
-			m_gridEncomenda.CriaColuna("D.1","Desconto1","R",50,typeof(Double), "#,##0.00" , false , true , false,"",b2);
-			m_gridEncomenda.CriaColuna("D.2","Desconto2","R",50,typeof(Double), "#,##0.00" , false , true , false,"",b2);
-			m_gridEncomenda.CriaColuna("D.3","Desconto3","R",50,typeof(Double), "#,##0.00" , false , true , false,"",b2);
-			m_gridEncomenda.CriaColuna("P.Imp.","PrecoImposto","R",50,typeof(Double), MainMod.Config_Format_DecimaisPreco , false , true , false,"",b1);
+			m_gridEncomenda.CriaColuna("Preço","Preco","R",50,typeof(Double), MainMod.Config_Format_DecimaisPreco , false , true , false,"", precoEditavel);
+			m_gridEncomenda.CriaColuna("D.1","Desconto1","R",50,typeof(Double), "#,##0.00" , false , true , false,"",descontoEditavel);
+			m_gridEncomenda.CriaColuna("D.2","Desconto2","R",50,typeof(Double), "#,##0.00" , false , true , false,"",descontoEditavel);
+			m_gridEncomenda.CriaColuna("D.3","Desconto3","R",50,typeof(Double), "#,##0.00" , false , true , false,"",descontoEditavel);
+			m_gridEncomenda.CriaColuna("P.Imp.","PrecoImposto","R",50,typeof(Double), MainMod.Config_Format_DecimaisPreco , false , true , false,"",precoEditavel);
 			m_gridEncomenda.CriaColuna("Data Entrega","DataEntrega","L",100,typeof(DateTime),"dd-MM-yyyy", false , true , false,"",false);
 			m_gridEncomenda.CriaColuna("Produto","produto","L",100,typeof(String),"", false , true , false,"",false);
 			m_gridEncomenda.CriaColuna("NR","NumRegisto","L",100,typeof(String),"", false , false , false,"",false);
@@ -1144,8 +1144,8 @@ namespace MobileEnc
 			
 			C1.Win.C1FlexGrid.HitTestInfo hit = gridProdutos.HitTest(e.X,e.Y);
 			
-			C1.Win.C1FlexGrid.HitTestTypeEnum  len = hit.Type;
-			if ( len == C1.Win.C1FlexGrid.HitTestTypeEnum.Cell )
+			C1.Win.C1FlexGrid.HitTestTypeEnum  tipo = hit.Type;
+			if ( tipo == C1.Win.C1FlexGrid.HitTestTypeEnum.Cell )
 			{
 				C1.Win.C1FlexGrid.Column c = gridProdutos.Cols[hit.Column];
 
@@ -1830,8 +1830,8 @@ namespace MobileEnc
 			
 			C1.Win.C1FlexGrid.HitTestInfo hit = gridEncomenda.HitTest(e.X,e.Y);
 			
-			C1.Win.C1FlexGrid.HitTestTypeEnum  len = hit.Type;
-			if ( len == C1.Win.C1FlexGrid.HitTestTypeEnum.Cell )
+			C1.Win.C1FlexGrid.HitTestTypeEnum  tipo = hit.Type;
+			if ( tipo == C1.Win.C1FlexGrid.HitTestTypeEnum.Cell )
 			{
 				C1.Win.C1FlexGrid.Column c = gridEncomenda.Cols[hit.Column];
 
@@ -2341,8 +2341,8 @@ namespace MobileEnc
 			
 			C1.Win.C1FlexGrid.HitTestInfo hit = gridCliente.HitTest(e.X,e.Y);
 			
-			C1.Win.C1FlexGrid.HitTestTypeEnum  len = hit.Type;
-			if ( len == C1.Win.C1FlexGrid.HitTestTypeEnum.ColumnHeader )
+			C1.Win.C1FlexGrid.HitTestTypeEnum  tipo = hit.Type;
+			if ( tipo == C1.Win.C1FlexGrid.HitTestTypeEnum.ColumnHeader )
 			{
 				C1.Win.C1FlexGrid.Column c = gridCliente.Cols[hit.Column];
 
@@ -2362,8 +2362,8 @@ namespace MobileEnc
 			
 			C1.Win.C1FlexGrid.HitTestInfo hit = gridProduto.HitTest(e.X,e.Y);
 			
-			C1.Win.C1FlexGrid.HitTestTypeEnum  len = hit.Type;
-			if ( len == C1.Win.C1FlexGrid.HitTestTypeEnum.Cell )
+			C1.Win.C1FlexGrid.HitTestTypeEnum  tipo = hit.Type;
+			if ( tipo == C1.Win.C1FlexGrid.HitTestTypeEnum.Cell )
 			{
 				C1.Win.C1FlexGrid.Column c = gridProduto.Cols[hit.Column];
 
