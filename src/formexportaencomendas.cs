@@ -737,7 +737,7 @@ namespace MobileEnc
                     foreach (DataRow r in dt1.Rows)
                     {
                         // Read but not used below.
-                        int insertificado = System.Convert.ToInt32(r["numregisto"]);
+                        int numregisto = System.Convert.ToInt32(r["numregisto"]);
                         string enviadoecn = r["enviadoecn"].ToString().Trim();
                         string cliente = r["cliente"].ToString().Trim();
                         string nomecliente = r["NomeCliente"].ToString().Trim();
@@ -1115,13 +1115,13 @@ namespace MobileEnc
                 // Encoding.Default is the device code page. Field widths above are counted in
                 // characters, not bytes.
                 byte[] toBytes_ = System.Text.Encoding.Default.GetBytes(var_documento.ToString());
-                ECNService var_integrationdupreceipts = new ECNService();
+                ECNService service = new ECNService();
                 // The service is called only when at least one line was read. With no lines
                 // someerror stays 0 and the method returns false, so the grid row is not marked as
                 // sent.
                 if (gravar)
                 {
-                    someerror = var_integrationdupreceipts.EncomendaVend(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
+                    someerror = service.EncomendaVend(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
                 }
 
                 // The service reports success with a value greater than 0. Zero or a negative
@@ -1135,7 +1135,7 @@ namespace MobileEnc
                     //Function result
                     var_resultado = true;
                 }
-                var_integrationdupreceipts.Dispose();
+                service.Dispose();
                 var_documento = null;
             }
             catch (Exception e)
@@ -1220,11 +1220,11 @@ namespace MobileEnc
                 cmd2.Dispose();
                 int someerror = 0;
                 byte[] toBytes_ = System.Text.Encoding.Default.GetBytes(var_documento.ToString());
-                ECNService var_integrationdupreceipts = new ECNService();
+                ECNService service = new ECNService();
                 // No competition rows means no call. The result stays false and nothing is sent.
                 if (haregistos)
                 {
-                    someerror = var_integrationdupreceipts.PrecosConcorrencia(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
+                    someerror = service.PrecosConcorrencia(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
                 }
 
                 if (someerror <= 0)
@@ -1236,7 +1236,7 @@ namespace MobileEnc
                     //Function result
                     var_resultado = true;
                 }
-                var_integrationdupreceipts.Dispose();
+                service.Dispose();
                 var_documento = null;
             }
             catch (Exception e)
@@ -1340,9 +1340,9 @@ namespace MobileEnc
                 dr.Dispose();
                 int returnmessage = 0;
                 byte[] toBytes_ = System.Text.Encoding.Default.GetBytes(var_documento.ToString());
-                ECNService var_integrationdupreceipts = new ECNService();
+                ECNService service = new ECNService();
                 // Unlike orders, a receipt is sent even when it has no lines.
-                returnmessage = var_integrationdupreceipts.ReciboCliente(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
+                returnmessage = service.ReciboCliente(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
                 if (returnmessage <= 0)
                 {
                     var_resultado = false;
@@ -1352,7 +1352,7 @@ namespace MobileEnc
                     //Function result
                     var_resultado = true;
                 }
-                var_integrationdupreceipts.Dispose();
+                service.Dispose();
                 var_documento = null;
             }
             catch (Exception e)
@@ -1423,12 +1423,12 @@ namespace MobileEnc
 
                 int someerror = 0;
                 byte[] toBytes_ = System.Text.Encoding.Default.GetBytes(var_documento.ToString());
-                ECNService var_integrationdupreceipts = new ECNService();
-                someerror=var_integrationdupreceipts.VisitasClientesPDA(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
+                ECNService service = new ECNService();
+                someerror=service.VisitasClientesPDA(131113, strNomeFicheiro, toBytes_, MainMod.CodigoECNVendedor, MainMod.Config_Fornecedor_CodigoECN, MainMod.Vendedor);
                 // The raw service result is returned. The caller treats only 1 as sent, and after
                 // an exception the result stays 0.
                 var_resultado = someerror;
-                var_integrationdupreceipts.Dispose();
+                service.Dispose();
                 var_documento = null;
             }
             catch (Exception e)
