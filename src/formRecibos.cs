@@ -292,7 +292,7 @@ namespace MobileEnc
 
 
                 // The lines read below drive the balance updates, so they must be read before the
-                // lines are deleted at 325.
+                // lines are deleted by the RecibosLin delete below.
                 SqlCeTransaction vn_transaccao = conn.BeginTransaction();
                 // funçao para ler linhas do documento
                 SqlCeCommand sqlselect = new SqlCeCommand();
@@ -403,10 +403,10 @@ namespace MobileEnc
             System.IO.Ports.SerialPort comPort = new System.IO.Ports.SerialPort();
             try
             {
-                // iCol counts printed lines in the current buffer, not columns. It is reset after
+                // iLinha counts printed lines in the current buffer. It is reset after
                 // each SendToPrinter, and iMaxCol (47) is the line width used for the rules and
                 // right alignment.
-                int iCol = 0;
+                int iLinha = 0;
                 int iMaxCol = 47;
                 // Dados do documento
                 string tipo = m_gridRecibos.GetValorColuna("Tipo", -1).ToString().Trim();
@@ -431,7 +431,7 @@ namespace MobileEnc
                 // Printer commands go straight to the port, so they affect only the text sent
                 // after them. Keep each one before the SendToPrinter of the text it is meant for.
                 comPort.Write("! U1 SETLP 7 1 48\r"); // Letra no tamanho máximo
-                rPrin.L(iCol, 0, MainMod.EmpresaCab1.Trim());
+                rPrin.L(iLinha, 0, MainMod.EmpresaCab1.Trim());
                 rPrin.SendToPrinter(comPort);
 
                 comPort.Write("! U1 SETLP 7 0 24 ");
@@ -441,115 +441,115 @@ namespace MobileEnc
                 // non-empty.
                 if (MainMod.EmpresaCab2.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 2, MainMod.EmpresaCab2);
+                    iLinha++;
+                    rPrin.L(iLinha, 2, MainMod.EmpresaCab2);
                 }
 
                 if (MainMod.EmpresaCab3.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 2, MainMod.EmpresaCab3);
+                    iLinha++;
+                    rPrin.L(iLinha, 2, MainMod.EmpresaCab3);
                 }
 
                 if (MainMod.EmpresaCab4.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 2, MainMod.EmpresaCab4);
+                    iLinha++;
+                    rPrin.L(iLinha, 2, MainMod.EmpresaCab4);
                 }
 
                 if (MainMod.EmpresaCab5.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 2, MainMod.EmpresaCab5);
+                    iLinha++;
+                    rPrin.L(iLinha, 2, MainMod.EmpresaCab5);
                 }
 
                 if (MainMod.EmpresaCab6.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 2, MainMod.EmpresaCab6);
+                    iLinha++;
+                    rPrin.L(iLinha, 2, MainMod.EmpresaCab6);
                 }
                 if (MainMod.EmpresaCab7.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 2, MainMod.EmpresaCab7);
+                    iLinha++;
+                    rPrin.L(iLinha, 2, MainMod.EmpresaCab7);
                 }
 
                 // The two increments leave blank lines between the company header and the customer
                 // block.
-                iCol++;
-                iCol++;
+                iLinha++;
+                iLinha++;
 
                 // Cabeçalho Cliente
-                rPrin.L(iCol, 2, m_cliente.Deferencia);
-                iCol++;
-                rPrin.L(iCol, 2, m_cliente.Descricao);
-                iCol++;
-                rPrin.L(iCol, 2, m_cliente.Morada);
-                iCol++;
-                rPrin.L(iCol, 2, m_cliente.Localidade);
-                iCol++;
-                rPrin.L(iCol, 2, m_cliente.CodigoPostal);
+                rPrin.L(iLinha, 2, m_cliente.Deferencia);
+                iLinha++;
+                rPrin.L(iLinha, 2, m_cliente.Descricao);
+                iLinha++;
+                rPrin.L(iLinha, 2, m_cliente.Morada);
+                iLinha++;
+                rPrin.L(iLinha, 2, m_cliente.Localidade);
+                iLinha++;
+                rPrin.L(iLinha, 2, m_cliente.CodigoPostal);
 
-                iCol++;
-                rPrin.L(iCol, 2, string.Format("Contribuinte:{0}", m_cliente.Contribuinte));
+                iLinha++;
+                rPrin.L(iLinha, 2, string.Format("Contribuinte:{0}", m_cliente.Contribuinte));
                 rPrin.SendToPrinter(comPort);
 
                 // Cabeçalho
                 comPort.Write("! U1 SETBOLD 2\r");
-                iCol = 1;
-                rPrin.L(iCol, 0, string.Format("Recibo Cliente ({0}) No {1}", tipo, numero));
-                iCol++;
+                iLinha = 1;
+                rPrin.L(iLinha, 0, string.Format("Recibo Cliente ({0}) No {1}", tipo, numero));
+                iLinha++;
                 // Convert.ToDateTime parses the grid text with the device culture. A failure here,
                 // or any port error, ends in the catch and shows the print error message.
                 DateTime dtdata = System.Convert.ToDateTime(data);
-                rPrin.L(iCol, 0, string.Format("Data : {0}", dtdata.ToString("dd-MM-yyyy")));
-                rPrin.R(iCol, iMaxCol, string.Format("Vend:({0})", MainMod.Vendedor));
-                iCol++;
-                rPrin.L(iCol, 0, new string('=', iMaxCol));
+                rPrin.L(iLinha, 0, string.Format("Data : {0}", dtdata.ToString("dd-MM-yyyy")));
+                rPrin.R(iLinha, iMaxCol, string.Format("Vend:({0})", MainMod.Vendedor));
+                iLinha++;
+                rPrin.L(iLinha, 0, new string('=', iMaxCol));
                 rPrin.SendToPrinter(comPort);
 
                 #region Totais
                 // Totais
                 comPort.Write("! U1 SETBOLD 0\r");
-                iCol = 0;
-                rPrin.L(iCol, 0, "Recebemos de V.Exas o montante de :");
+                iLinha = 0;
+                rPrin.L(iLinha, 0, "Recebemos de V.Exas o montante de :");
                 rPrin.SendToPrinter(comPort);
-                iCol = 0;
+                iLinha = 0;
                 // The amount is written out in words, using iMaxCol as the width.
-                rPrin.M(iCol, 0, Funcoes.extenso(valor, "EUROS", "M"), iMaxCol);
+                rPrin.M(iLinha, 0, Funcoes.extenso(valor, "EUROS", "M"), iMaxCol);
                 rPrin.SendToPrinter(comPort);
 
                 // Espaço para o valor
-                iCol++;
-                rPrin.L(iCol, 0, "Total do Recibo:");
-                rPrin.R(iCol, iMaxCol, valor.ToString(MainMod.Config_Format_DecimaisGeral));
+                iLinha++;
+                rPrin.L(iLinha, 0, "Total do Recibo:");
+                rPrin.R(iLinha, iMaxCol, valor.ToString(MainMod.Config_Format_DecimaisGeral));
                 rPrin.SendToPrinter(comPort);
                 #endregion Totais
 
-                iCol = 0;
+                iLinha = 0;
                 // Relação de documentos
                 comPort.Write("! U1 SETBOLD 2\r");
                 rPrin.SendToPrinter(comPort);
                 comPort.Write("! U1 SETBOLD 0\r");
-                iCol++;
-                rPrin.L(iCol, 0, "Relação dos documentos pagos:");
+                iLinha++;
+                rPrin.L(iLinha, 0, "Relação dos documentos pagos:");
                 rPrin.SendToPrinter(comPort);
 
                 comPort.Write("! U1 SETBOLD 2\r");
-                iCol = 0;
-                rPrin.L(iCol, 0, new string('=', iMaxCol));
-                iCol++;
-                rPrin.L(iCol, 0, "Tipo");
-                // The offsets 8 and 18 must stay aligned with the detail columns printed at
-                // 515-516 and 532-533.
-                rPrin.L(iCol, 8, "Numero");
-                rPrin.L(iCol, 18, "Data");
-                rPrin.R(iCol, iMaxCol, "Pago");
-                iCol++;
-                rPrin.L(iCol, 0, new string('=', iMaxCol));
+                iLinha = 0;
+                rPrin.L(iLinha, 0, new string('=', iMaxCol));
+                iLinha++;
+                rPrin.L(iLinha, 0, "Tipo");
+                // The offsets 8 and 18 must stay aligned with the detail columns of the document
+                // and credit lines printed below.
+                rPrin.L(iLinha, 8, "Numero");
+                rPrin.L(iLinha, 18, "Data");
+                rPrin.R(iLinha, iMaxCol, "Pago");
+                iLinha++;
+                rPrin.L(iLinha, 0, new string('=', iMaxCol));
                 rPrin.SendToPrinter(comPort);
 
-                iCol = 0;
+                iLinha = 0;
                 comPort.Write("! U1 SETBOLD 0\r");
 
                 // funçao para ler linhas do recibo
@@ -572,11 +572,11 @@ namespace MobileEnc
                     DateTime dtdocdata = System.Convert.ToDateTime(docData);
                     double docValor = MainMod.drdouble(dr_lin["docvalor"]);
 
-                    rPrin.L(iCol, 0, docTipo);
-                    rPrin.L(iCol, 8, docNumero);
-                    rPrin.L(iCol, 18, dtdocdata.ToString("dd-MM-yyyy"));
-                    rPrin.R(iCol, iMaxCol, docValor.ToString(MainMod.Config_Format_DecimaisGeral));
-                    iCol++;
+                    rPrin.L(iLinha, 0, docTipo);
+                    rPrin.L(iLinha, 8, docNumero);
+                    rPrin.L(iLinha, 18, dtdocdata.ToString("dd-MM-yyyy"));
+                    rPrin.R(iLinha, iMaxCol, docValor.ToString(MainMod.Config_Format_DecimaisGeral));
+                    iLinha++;
 
                     if (creditoTipo.Trim().Length > 0)
                     {
@@ -591,11 +591,11 @@ namespace MobileEnc
                         double crvalor = MainMod.drdouble(dr_lin["docvalor"]) * sinal;
 
                         // imprimir linha credito
-                        rPrin.L(iCol, 0, creditotipo);
-                        rPrin.L(iCol, 8, creditonum);
-                        rPrin.L(iCol, 18, dtcreditodata.ToString("dd-MM-yyyy"));
-                        rPrin.R(iCol, iMaxCol, crvalor.ToString(MainMod.Config_Format_DecimaisGeral));
-                        iCol++;
+                        rPrin.L(iLinha, 0, creditotipo);
+                        rPrin.L(iLinha, 8, creditonum);
+                        rPrin.L(iLinha, 18, dtcreditodata.ToString("dd-MM-yyyy"));
+                        rPrin.R(iLinha, iMaxCol, crvalor.ToString(MainMod.Config_Format_DecimaisGeral));
+                        iLinha++;
 
                     }
                 }
@@ -607,27 +607,27 @@ namespace MobileEnc
                 // The documents go out before bold is turned on, and the rule before it is turned
                 // off, so only the rule prints bold.
                 rPrin.SendToPrinter(comPort);
-                iCol = 0;
+                iLinha = 0;
                 comPort.Write("! U1 SETBOLD 2\r");
-                rPrin.L(iCol, 0, new string('=', iMaxCol));
+                rPrin.L(iLinha, 0, new string('=', iMaxCol));
                 rPrin.SendToPrinter(comPort);
                 // The lines below start the new buffer, right after the rule.
-                iCol = -1;
+                iLinha = -1;
                 comPort.Write("! U1 SETBOLD 0\r");
 
                 // Observações
                 if (observacoes.Length > 0)
                 {
-                    iCol++;
-                    rPrin.L(iCol, 0, string.Format("Obs:{0}", observacoes));
+                    iLinha++;
+                    rPrin.L(iLinha, 0, string.Format("Obs:{0}", observacoes));
                 }
 
                 // processado por computador
-                iCol++;
-                iCol++;
-                rPrin.L(iCol, 0, string.Format("Processado por computador"));
-                iCol++;
-                rPrin.L(iCol, 0, "\r ");
+                iLinha++;
+                iLinha++;
+                rPrin.L(iLinha, 0, string.Format("Processado por computador"));
+                iLinha++;
+                rPrin.L(iLinha, 0, "\r ");
 
                 // finaliza...
                 rPrin.SendToPrinter(comPort);
