@@ -259,7 +259,7 @@ namespace MobileEnc
 		{
 			foreach( TreeNode node in treeView1.Nodes )
 			{
-				TreeNode foudnNode = FindNode00(node, path);
+				TreeNode foudnNode = FindNode(node, path);
 				if (foudnNode != null)
 					return foudnNode;
 				if (node.FullPath.ToLower() == path.ToLower()) 
@@ -268,7 +268,7 @@ namespace MobileEnc
 			return null;
 		}
 
-		private TreeNode FindNode00(TreeNode node, string path)
+		private TreeNode FindNode(TreeNode node, string path)
 		{
 			try 
 			{
@@ -277,7 +277,7 @@ namespace MobileEnc
 					if (auxnode.FullPath.ToLower() == path.ToLower()) 
 						return auxnode;
 
-					TreeNode foundNode = FindNode00(auxnode, path);
+					TreeNode foundNode = FindNode(auxnode, path);
 					if (foundNode != null)
 						return foundNode;
 				}

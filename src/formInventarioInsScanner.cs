@@ -415,9 +415,7 @@ namespace MobileEnc
 			ConnMovel.ConnectionString=MainMod.ConnStrDB();
 			ConnMovel.Open();
 			
-			string someSQL;
-			someSQL=string.Format("{0} de {1} inventariados",MainMod.ContaInventariados(ConnMovel),MainMod.ContaPorInventariar(ConnMovel));
-			lblInfo.Text=someSQL;
+			lblInfo.Text=string.Format("{0} de {1} inventariados",MainMod.ContaInventariados(ConnMovel),MainMod.ContaPorInventariar(ConnMovel));
 			
 			ConnMovel.Close();
 			ConnMovel.Dispose();
