@@ -9,7 +9,7 @@ namespace MobileEnc.Tests
     public class BrowseTests
     {
         /// <summary>
-        /// Job 29: the receipt list's "Data" column dragged 30 pixels wider by its caption's right
+        /// Column widths: the receipt list's "Data" column dragged 30 pixels wider by its caption's right
         /// border is saved in ColsWidths by Fechar and has that width when the list opens again.
         /// </summary>
         [Fact]

@@ -37,7 +37,7 @@ namespace MobileEnc.Tests
 
         #endregion
 
-        /// <summary>Job 7: the delivery date is stored on the chosen line, then on the lines without one, then on all.</summary>
+        /// <summary>The delivery date is stored on the chosen line, then on the lines without one, then on all.</summary>
         [Fact]
         public void DataDeEntrega()
         {
@@ -74,7 +74,7 @@ namespace MobileEnc.Tests
             return Ambiente.Tabela("select produto,dataentrega from movimentos order by produto").Rows.Cast<DataRow>().Select(r => r["produto"] + ":" + r["dataentrega"]).ToArray();
         }
 
-        /// <summary>Job 7 refusal: a past date is refused and the dialog stays open until cancelled.</summary>
+        /// <summary>Delivery date refusal: a past date is refused and the dialog stays open until cancelled.</summary>
         [Fact]
         public void DataDeEntregaPassadaRecusada()
         {
@@ -102,7 +102,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 8: the general note goes on every line, a stock text picked for one line on that line; stock texts are added and deleted.</summary>
+        /// <summary>Observations: the general note goes on every line, a stock text picked for one line on that line; stock texts are added and deleted.</summary>
         [Fact]
         public void ObservacoesGeralELinha()
         {
@@ -143,7 +143,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 8 refusals: a line already sent, and any line of a blocked client.</summary>
+        /// <summary>Observation refusals: a line already sent, and any line of a blocked client.</summary>
         [Fact]
         public void ObservacaoLinhaRecusadaEnviadaOuClienteBloqueado()
         {
@@ -167,7 +167,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 9: goods net of the client's discount, the discounts, VAT on top and the total.</summary>
+        /// <summary>Order totals: goods net of the client's discount, the discounts, VAT on top and the total.</summary>
         [Fact]
         public void TotaisDaEncomenda()
         {
@@ -182,7 +182,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Issue 6, order totals: discounts cascade; the tax value per unit joins the line; VAT is taken out
+        /// Order totals: discounts cascade; the tax value per unit joins the line; VAT is taken out
         /// of a VAT-included price and added on top of the others; sent lines do not count; no client gives zeros.
         /// </summary>
         [Fact]
@@ -216,7 +216,7 @@ namespace MobileEnc.Tests
             return vistos;
         }
 
-        /// <summary>Job 10: header, client, lines with price (tax value included) and discounts, totals reach the serial printer.</summary>
+        /// <summary>Printing the order: header, client, lines with price (tax value included) and discounts, totals reach the serial printer.</summary>
         [Fact]
         public void ImprimirEncomenda()
         {
@@ -245,7 +245,7 @@ namespace MobileEnc.Tests
             }
         }
 
-        /// <summary>Job 10 settings: without prices the description and quantity share a line, without totals none print.</summary>
+        /// <summary>Order printing settings: without prices the description and quantity share a line, without totals none print.</summary>
         [Fact]
         public void ImprimirSemPrecosNemTotais()
         {
@@ -266,7 +266,7 @@ namespace MobileEnc.Tests
             }
         }
 
-        /// <summary>Job 10 error path: a printer port that cannot be opened gives a warning, no exception.</summary>
+        /// <summary>Order printing error path: a printer port that cannot be opened gives a warning, no exception.</summary>
         [Fact]
         public void ImprimirSemImpressoraAvisa()
         {
@@ -283,7 +283,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 11: visits are recorded for the client, listed (this seller's only) and deleted.</summary>
+        /// <summary>Visits are recorded for the client, listed (this seller's only) and deleted.</summary>
         [Fact]
         public void VisitasRegistaListaEElimina()
         {
@@ -319,7 +319,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 11: a second visit on the same day is asked about, and a No to either question records nothing.</summary>
+        /// <summary>Visits: a second visit on the same day is asked about, and a No to either question records nothing.</summary>
         [Fact]
         public void VisitaRepetidaOuNaoConfirmadaNaoFicaRegistada()
         {
@@ -339,7 +339,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 12: competitor prices are recorded with new competitors and notes, listed and deleted.</summary>
+        /// <summary>Competitor prices are recorded with new competitors and notes, listed and deleted.</summary>
         [Fact]
         public void PrecosConcorrencia()
         {
@@ -382,7 +382,7 @@ namespace MobileEnc.Tests
             Ambiente.Chama(c, "menuGravar_Click", null, EventArgs.Empty);
         }
 
-        /// <summary>Job 12 refusals: no product listed, no price, no competitor.</summary>
+        /// <summary>Competitor price refusals: no product listed, no price, no competitor.</summary>
         [Fact]
         public void PrecosConcorrenciaRecusados()
         {
@@ -406,7 +406,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 13: the client's documents signed by what they do to the account, then the balance.</summary>
+        /// <summary>The client statement: the client's documents signed by what they do to the account, then the balance.</summary>
         [Fact]
         public void ExtratoCliente()
         {
@@ -428,7 +428,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Jobs 13 and 14 refused with no client chosen.</summary>
+        /// <summary>The client and product statements refused with no client chosen.</summary>
         [Fact]
         public void ExtratosRecusadosSemCliente()
         {
@@ -443,7 +443,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 14: the client's movements of the product clicked, then of all products.</summary>
+        /// <summary>The product statement: the client's movements of the product clicked, then of all products.</summary>
         [Fact]
         public void ExtratoProduto()
         {
@@ -479,7 +479,7 @@ namespace MobileEnc.Tests
                 linhas.Add(string.Join("|", colunas.Where(c => g.Cols[c].Visible).Select(c => Convert.ToString(Ambiente.Celula(g, r, c)))));
         }
 
-        /// <summary>Job 18: the order tab shows the lines already sent only while the menu item is ticked.</summary>
+        /// <summary>Orders sent by ECN: the order tab shows the lines already sent only while the menu item is ticked.</summary>
         [Fact]
         public void EncomendasEnviadasECN()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MobileEnc.Tests
 {
-    /// <summary>The order screen (formEncomendas) and what it opens: jobs 2-6 and 15-17, and the sales rules they rest on.</summary>
+    /// <summary>The order screen (formEncomendas), what it opens and the sales rules they rest on.</summary>
     public class EncomendasTests
     {
         /// <summary>Fresh databases with the client and products, and the order screen opened as formMenu opens it.</summary>
@@ -69,7 +69,7 @@ namespace MobileEnc.Tests
 
         const string Promocao = "insert into tabdescontos (produto,armazem,cliente,datainicial,datafinal,promo,preco,desconto1,desconto2,desconto3,codigopromocao,designacao,info,codigobonus) values (@p0,'001','C1',@p1,@p2,'S',9.5,10,5,0,'PX','Promo','',@p3)";
 
-        /// <summary>Job 2: the Cliente tab opens the picker; the chosen client's sheet and name are shown.</summary>
+        /// <summary>Choosing the client: the Cliente tab opens the picker; the chosen client's sheet and name are shown.</summary>
         [Fact]
         public void ClienteEscolhidoMostraFicha()
         {
@@ -85,7 +85,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 2: a blocked client is picked but refused on ordering unless the setting allows it.</summary>
+        /// <summary>Choosing the client: a blocked client is picked but refused on ordering unless the setting allows it.</summary>
         [Fact]
         public void ClienteBloqueadoSoEncomendaComADefinicao()
         {
@@ -109,7 +109,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 3: search by description, code and family, the letter lists and the promotions, with the client's prices.</summary>
+        /// <summary>Finding products: search by description, code and family, the letter lists and the promotions, with the client's prices.</summary>
         [Fact]
         public void ProdutosPorPesquisaLetrasEPromocoes()
         {
@@ -157,7 +157,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 4: the product sheet of the product tapped, with the client's price, promotion and stock by warehouse and batch.</summary>
+        /// <summary>The product sheet of the product tapped, with the client's price, promotion and stock by warehouse and batch.</summary>
         [Fact]
         public void FichaDoProduto()
         {
@@ -181,7 +181,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 5: +, - and a typed quantity keep one unsent line per client and product, priced by the discount table;
+        /// Order lines: +, - and a typed quantity keep one unsent line per client and product, priced by the discount table;
         /// price and discount edits on the order tab are stored.
         /// </summary>
         [Fact]
@@ -214,7 +214,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 5: with no client, or on an inactive product, no line is written.</summary>
+        /// <summary>Order lines: with no client, or on an inactive product, no line is written.</summary>
         [Fact]
         public void LinhaRecusadaSemClienteOuProdutoInactivo()
         {
@@ -235,7 +235,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 5: typed quantities below zero become 0; discounts outside 0..100 are refused; a promotion line's price
+        /// Order lines: typed quantities below zero become 0; discounts outside 0..100 are refused; a promotion line's price
         /// cannot be edited, nor any price when the setting forbids it.
         /// </summary>
         [Fact]
@@ -275,7 +275,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 5 (drint on an empty unit position): the unit cycles blank → UN → CX → blank, only on a line with quantity.</summary>
+        /// <summary>Order lines (drint on an empty unit position): the unit cycles blank → UN → CX → blank, only on a line with quantity.</summary>
         [Fact]
         public void UnidadesEmCiclo()
         {
@@ -298,7 +298,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 6: the order tab lists the client's unsent lines, promotions marked; deleting keeps sent lines and asks first.</summary>
+        /// <summary>The order tab lists the client's unsent lines, promotions marked; deleting keeps sent lines and asks first.</summary>
         [Fact]
         public void EncomendaListadaEEliminada()
         {
@@ -330,7 +330,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 15: the sheet's bonus row opens the tiers of the product's bonus code.</summary>
+        /// <summary>Bonus tiers: the sheet's bonus row opens the tiers of the product's bonus code.</summary>
         [Fact]
         public void PatamaresDoBonus()
         {
@@ -360,7 +360,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 15 (GetBonus): the sheet's bonus is the tier holding the quantity on the product grid: 9 → 1, 10 → 3,
+        /// Bonus tiers (GetBonus): the sheet's bonus is the tier holding the quantity on the product grid: 9 → 1, 10 → 3,
         /// 100 → none.
         /// </summary>
         [Fact]
@@ -437,7 +437,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 16: with the scanner setting the entry opens at load, asks for the client and saves the scanned line.</summary>
+        /// <summary>Order entry by scanner: with the scanner setting the entry opens at load, asks for the client and saves the scanned line.</summary>
         [Fact]
         public void EncomendaPorScanner()
         {
@@ -468,7 +468,7 @@ namespace MobileEnc.Tests
             Ambiente.Fecha(f);
         }
 
-        /// <summary>Job 5: closing stores a quantity still being typed and drops the lines brought back to zero.</summary>
+        /// <summary>Order lines: closing stores a quantity still being typed and drops the lines brought back to zero.</summary>
         [Fact]
         public void FecharGravaQuantidadeEmEdicaoEApagaZeros()
         {
@@ -486,7 +486,7 @@ namespace MobileEnc.Tests
             Assert.Equal(new object[] { "P1", 7.0 }, t.Rows[0].ItemArray);
         }
 
-        /// <summary>Job 17: "Criar um Produto" stores the new product marked to create; a code already used is refused.</summary>
+        /// <summary>Creating a product: "Criar um Produto" stores the new product marked to create; a code already used is refused.</summary>
         [Fact]
         public void CriaProduto()
         {

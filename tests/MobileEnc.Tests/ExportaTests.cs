@@ -47,7 +47,7 @@ namespace MobileEnc.Tests
             return Ambiente.Campo<Label>(f, label).Text;
         }
 
-        /// <summary>Job 25: unsent orders (one row per client and day) and receipts, the counts, invert, show sent.</summary>
+        /// <summary>The export list: unsent orders (one row per client and day) and receipts, the counts, invert, show sent.</summary>
         [Fact]
         public void ListaPendentesContaEInverte()
         {
@@ -78,7 +78,7 @@ namespace MobileEnc.Tests
             }
         }
 
-        /// <summary>Job 26: the visit, the ticked order and receipt and the prices go as documents; all marked sent.</summary>
+        /// <summary>Sending by ECN: the visit, the ticked order and receipt and the prices go as documents; all marked sent.</summary>
         [Fact]
         public void EnviaPorECNEMarcaEnviados()
         {
@@ -115,7 +115,7 @@ namespace MobileEnc.Tests
             }
         }
 
-        /// <summary>Job 26, the service gone after the screen found it: each send fails with a message and nothing is marked sent.</summary>
+        /// <summary>Sending by ECN, the service gone after the screen found it: each send fails with a message and nothing is marked sent.</summary>
         [Fact]
         public void EnvioECNSemServicoFicaPorEnviar()
         {
@@ -143,7 +143,7 @@ namespace MobileEnc.Tests
             f.Close();
         }
 
-        /// <summary>Job 27: everything goes to the PDA_* tables, the local rows are cleared and the export time stored.</summary>
+        /// <summary>Sending to the central SQL Server: everything goes to the PDA_* tables, the local rows are cleared and the export time stored.</summary>
         [Fact]
         public void ExportaParaSQLCentralELimpaLocal()
         {
@@ -180,7 +180,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 27: the central server refuses a receipt, a competitor price or a visit it already holds; both sides
+        /// Sending to the central SQL Server: the central server refuses a receipt, a competitor price or a visit it already holds; both sides
         /// are rolled back.
         /// </summary>
         [Theory]

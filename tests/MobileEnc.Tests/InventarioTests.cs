@@ -9,7 +9,7 @@ namespace MobileEnc.Tests
     public class InventarioTests
     {
         /// <summary>
-        /// Job 24: each target running today against what was sold in its period (current lines plus history);
+        /// Objectives: each target running today against what was sold in its period (current lines plus history);
         /// met in green, short in red; a target whose period ended is not shown.
         /// </summary>
         [Fact]
@@ -66,7 +66,7 @@ namespace MobileEnc.Tests
             return Ambiente.Campo<Label>(f, "lblInfo").Text;
         }
 
-        /// <summary>Job 28: a code found once in the warehouse is counted with + and saved; an unknown code is refused.</summary>
+        /// <summary>Inventory by scanner: a code found once in the warehouse is counted with + and saved; an unknown code is refused.</summary>
         [Fact]
         public void InventarioContaEGrava()
         {
@@ -88,7 +88,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 28, a code in several places: each tap on + or - in the grid is stored at once; - below 0 clears
+        /// Inventory by scanner, a code in several places: each tap on + or - in the grid is stored at once; - below 0 clears
         /// the count, so the row is no longer counted as inventoried.
         /// </summary>
         [Fact]

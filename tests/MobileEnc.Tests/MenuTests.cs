@@ -8,7 +8,7 @@ namespace MobileEnc.Tests
 {
     public class MenuTests
     {
-        /// <summary>Job 1: the menu loads the settings and opens each area; Sair closes it.</summary>
+        /// <summary>The main menu loads the settings and opens each area; Sair closes it.</summary>
         [Fact]
         public void MenuAbreCadaAreaEFecha()
         {

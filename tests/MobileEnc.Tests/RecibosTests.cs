@@ -121,7 +121,7 @@ namespace MobileEnc.Tests
     public class RecibosTests
     {
         /// <summary>
-        /// Job 19: the receipts screen asks at load for one of the clients with a current account
+        /// The receipts screen asks at load for one of the clients with a current account
         /// and lists that client's receipts.
         /// </summary>
         [Fact]
@@ -146,7 +146,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 20: a new receipt from "Novo Recibo", settled automatically: the next number of the
+        /// A new receipt from "Novo Recibo", settled automatically: the next number of the
         /// first series, the amount spread over the open documents by due date, the payment kind;
         /// balances go down by what was paid.
         /// </summary>
@@ -187,7 +187,7 @@ namespace MobileEnc.Tests
         }
 
         /// <summary>
-        /// Job 20's checks: automatic settling of nothing, a negative typed value (set to 0, so
+        /// A new receipt's checks: automatic settling of nothing, a negative typed value (set to 0, so
         /// nothing to pay), a credit note alone (negative total), a typed value above the document's
         /// balance (cut to the balance) and a number already used are refused; then the receipt is
         /// saved with the capped value.
@@ -230,7 +230,7 @@ namespace MobileEnc.Tests
             Assert.Equal(30.0, Recibo.Saldo("NCR", "1"));
         }
 
-        /// <summary>Job 21: "Imprimir Recibo" prints the client, the receipt, the amount in words and the documents paid.</summary>
+        /// <summary>Printing a receipt: "Imprimir Recibo" prints the client, the receipt, the amount in words and the documents paid.</summary>
         [Fact]
         public void ImprimeReciboPorExtenso()
         {
@@ -258,7 +258,7 @@ namespace MobileEnc.Tests
             Assert.Equal("Um Milhão Mil Um Euros e Um Cêntimo", Funcoes.extenso(1001001.01, "EUROS", "M"));
         }
 
-        /// <summary>Job 22: "Eliminar Recibo" deletes the tapped receipt and gives its values back to the documents.</summary>
+        /// <summary>Deleting a receipt: "Eliminar Recibo" deletes the tapped receipt and gives its values back to the documents.</summary>
         [Fact]
         public void EliminaReciboRepoeSaldos()
         {
@@ -282,7 +282,7 @@ namespace MobileEnc.Tests
             Assert.Equal(30.0, Recibo.Saldo("FAC", "2"));
         }
 
-        /// <summary>Job 22's refusals: a receipt already sent to the server, and any delete when the setting forbids it.</summary>
+        /// <summary>Refusals to delete a receipt: a receipt already sent to the server, and any delete when the setting forbids it.</summary>
         [Fact]
         public void EliminaReciboRecusado()
         {
@@ -307,7 +307,7 @@ namespace MobileEnc.Tests
             Assert.Equal(50.0, Recibo.Saldo("FAC", "2"));
         }
 
-        /// <summary>Job 23: the list of all receipts with their total, and "Imprimir" prints it.</summary>
+        /// <summary>The list of all receipts with their total, and "Imprimir" prints it.</summary>
         [Fact]
         public void ListaDeRecibosImpressa()
         {
@@ -338,7 +338,7 @@ namespace MobileEnc.Tests
             Assert.Empty(Recibo.Mensagens);
         }
 
-        /// <summary>Job 13 from receipts: "Extrato Cliente" lists the client's documents signed by their kind, with the balance.</summary>
+        /// <summary>The client statement from receipts: "Extrato Cliente" lists the client's documents signed by their kind, with the balance.</summary>
         [Fact]
         public void ExtratoDoClienteNosRecibos()
         {
