@@ -144,7 +144,7 @@ namespace MobileEnc
             else
             {
                 if (e.KeyChar.ToString() ==
-                Convert.ToString(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator))
+                CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)
                 {
                     // Only one decimal separator, the current culture's, is allowed.
                     if (txtValor.Text.IndexOf(e.KeyChar) >= 0)
